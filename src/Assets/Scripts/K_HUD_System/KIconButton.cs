@@ -1,0 +1,68 @@
+using UnityEngine;
+
+public class KIconButton : KSimpleButton
+{
+	public string CollectionPath;
+	public string IconName;
+	public KSprite Icon;
+
+	[System.Obsolete("Hide text 'case you don't need it if you use this button")]
+	new public string FontPath
+	{
+		get{return string.Empty;}
+	}
+
+	public override int SortingOrder
+	{
+		get
+		{
+			return base.SortingOrder;
+		}
+		set
+		{
+			base.SortingOrder = value;
+			if(Icon!=null)
+				Icon.SortingOrder = value;
+		}
+	}
+
+	public override int Layer
+	{
+		get
+		{
+			return base.Layer;
+		}
+		set
+		{
+			base.Layer = value;
+			if(Icon!=null)
+				Icon.Layer = value;
+		}
+	}
+
+	public override void Load ()
+	{
+		base.Load ();
+		Icon = new GameObject("Icon").AddComponent<KSprite>() as KSprite;
+		Icon.transform.parent = transform;
+		Icon.CollectionPath = CollectionPath;
+		Icon.SpritePath = IconName;
+		Icon.transform.localPosition = new Vector3(0,0,-0.1f);
+		Icon.SortingOrder = SortingOrder;
+		Icon.Layer = Layer;
+		Icon.Load();
+	}
+
+    public override Color Color
+    {
+        get
+        {
+            return base.Color;
+        }
+        set
+        {
+            base.Color = value;
+            Icon.Color = value;
+        }
+    }
+}

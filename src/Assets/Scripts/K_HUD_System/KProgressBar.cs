@@ -1,0 +1,113 @@
+using UnityEngine;
+using System.Collections;
+
+[AddComponentMenu("K HUD/KProgressBar")]
+public class KProgressBar : KGUI {
+
+    public string SpritePath;
+    public string CollectionPath;
+    tk2dClippedSprite _sprite;
+    
+    float _value;
+    
+    [HideInInspector]
+    public float Value
+    {
+        get {
+            return _value;
+        }
+        set {
+            _value = value;
+            if (_isLoaded)
+            {
+                UpdateBar();
+            }
+        }
+    }
+    
+    Rect _spriteSize;
+    
+    public override int SortingOrder
+    {
+        get
+        {
+            return base.SortingOrder;
+        }
+        set
+        {
+            base.SortingOrder = value;
+            if (_isLoaded)
+                _sprite.SortingOrder = value;
+        }
+    }
+    
+    public override int Layer
+    {
+        get
+        {
+            return base.Layer;
+        }
+        set
+        {
+            base.Layer = value;
+            if (_isLoaded)
+                _sprite.gameObject.layer = value;
+        }
+    }
+    
+    
+    void UpdateBar()
+    {
+        _sprite.ClipRect = new Rect(_sprite.ClipRect.x, _sprite.ClipRect.y, _spriteSize.width * Value,  _spriteSize.height);
+    }
+
+    public override void Load ()
+    {
+        tk2dSpriteCollectionData data = Resources.Load(CollectionPath, typeof(tk2dSpriteCollectionData)) as tk2dSpriteCollectionData;
+
+        _sprite = gameObject.AddComponent<tk2dClippedSprite>();
+        _sprite.SetSprite(data, SpritePath);
+
+        _sprite.SortingOrder = SortingOrder;
+        
+        _spriteSize = _sprite.ClipRect;
+        
+        UpdateBar();
+
+        base.Load();
+    }
+    
+    public void Boost(float boostValue)
+    {
+        StartCoroutine(SoftUpdate(boostValue));
+    }
+    
+    IEnumerator SoftUpdate(float boostValue)
+    {
+        float start = Value;
+        float end = start + boostValue;
+        
+        float prgrss = 0;
+        while (prgrss<=1)
+        {
+            Value = Mathf.Lerp(start,end,prgrss);
+            yield return null;
+            prgrss+=0.1f;
+        }
+        Value = end;
+    }
+
+    public override Color Color
+    {
+        get
+        {
+            if(!_isLoaded)Load();
+            return _sprite.color;
+        }
+        set
+        {
+            if(!_isLoaded)Load();
+            _sprite.color= value;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+public struct Answer
+{
+    public string Text;
+    public int Cost;
+    public string Mark;
+    public int[] Reputation;
+}

@@ -1,0 +1,9 @@
+public struct Question
+ {
+     public int Id;
+     public string Text;
+     public int FactionId;
+     public int Type;
+     public Answer Positive;
+     public Answer Negative;
+ }

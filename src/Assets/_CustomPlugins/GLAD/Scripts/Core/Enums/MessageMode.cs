@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum MessageMode
+{
+	YesNoMessage,
+	OkMessage,
+    WithoutButtons
+}

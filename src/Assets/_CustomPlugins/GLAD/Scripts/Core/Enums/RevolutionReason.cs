@@ -1,0 +1,9 @@
+public enum RevolutionReason
+{
+    RedZone,
+    NotEnoughMoney,
+    WarLost,
+    AssassinationAttempt,
+    TooPowerfullFaction,
+    AllJailed
+}

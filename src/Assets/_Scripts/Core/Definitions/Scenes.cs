@@ -1,0 +1,7 @@
+public static class Scenes
+{
+    public const string Gameplay = "Gameplay";
+    public const string Achievements = "Achievements";
+    public const string MainMenu = "MainMenu";
+    public const string Statistic = "Statistic";
+}

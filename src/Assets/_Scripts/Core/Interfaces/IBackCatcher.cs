@@ -1,0 +1,6 @@
+using System;
+
+public interface IBackCatcher
+{
+    Action OnBackButtonPressed { get; }
+}

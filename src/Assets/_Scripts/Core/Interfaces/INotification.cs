@@ -1,0 +1,7 @@
+using Alpha;
+using UnityEngine;
+
+public interface INotification : IActionTarget
+{
+    Vector2 ContentSize { get; }
+}

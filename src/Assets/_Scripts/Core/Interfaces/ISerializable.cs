@@ -1,0 +1,7 @@
+using System.IO;
+
+public interface ISerializable
+{
+    void Serialize(BinaryWriter writer);
+    void Deserialize(BinaryReader reader);
+}

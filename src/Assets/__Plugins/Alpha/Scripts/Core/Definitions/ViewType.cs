@@ -1,0 +1,9 @@
+namespace Alpha
+{
+    public enum ViewType
+    {
+        Screen,
+        World,
+        Local
+    }
+}

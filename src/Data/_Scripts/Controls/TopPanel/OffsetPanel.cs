@@ -1,0 +1,17 @@
+using Alpha;
+
+public class PanelOffset : KGUI {
+
+    public int Height;
+
+    public PanelOffset() {}
+
+    public override UnityEngine.Vector3 Size {
+        get {
+            return new UnityEngine.Vector3(0f, (float) Height, 0f);
+        }
+        set {
+            Height = (int) value.y;
+        }
+    }
+}
