@@ -1,5 +1,6 @@
 using Alpha;
 using System;
+using Action = System.Action;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

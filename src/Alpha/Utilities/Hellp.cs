@@ -1,9 +1,9 @@
 using System;
+using Action = System.Action;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Alpha;
-using Alpha.Attributes;
 using UnityEngine;
 using uxLib;
 using uxLib.Analytics;

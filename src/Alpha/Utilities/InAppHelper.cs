@@ -1,5 +1,4 @@
 using Alpha;
-using Alpha.Attributes;
 using uxLib;
 using uxLib.GUI;
 using uxLib.InAppPurchases;

@@ -1,4 +1,3 @@
-using Alpha.Attributes;
 using UnityEngine;
 using SmartLocalization;
 

@@ -128,7 +128,7 @@ namespace Alpha
 
                 if (dirty)
                 {
-                    Alpha.AchievementProgress.IncreaseBy("BudgetMaster", value - _moneySpend);
+                    AchievementProgress.IncreaseBy("BudgetMaster", value - _moneySpend);
                     _moneySpend = value;
                     DataRoot.SetInt32("Player.MoneySpend", value);
                 }
@@ -151,7 +151,7 @@ namespace Alpha
 
                 if (dirty)
                 {
-                    Events.Instance.Raise(new Alpha.ConsulChangedEvent(value));
+                    Events.Instance.Raise(new ConsulChangedEvent(value));
 
                     _consul = value;
                     DataRoot.SetInt32("Player.Consul", value);
@@ -174,7 +174,7 @@ namespace Alpha
                 dirty = dirty || (_fee != value);
                 if (dirty)
                 {
-                    Events.Instance.Raise(new Alpha.FeeChangedEvent(value));
+                    Events.Instance.Raise(new FeeChangedEvent(value));
 
                     _fee = value;
                     DataRoot.SetInt32("Player.Fee", value);
@@ -372,8 +372,8 @@ namespace Alpha
 
             set
             {
-                Alpha.AchievementProgress.IncreaseBy("Rich", value - TotalMoneyIncome);
-                Alpha.AchievementProgress.IncreaseBy("SoRich", value - TotalMoneyIncome);
+                AchievementProgress.IncreaseBy("Rich", value - TotalMoneyIncome);
+                AchievementProgress.IncreaseBy("SoRich", value - TotalMoneyIncome);
 
                 DataRoot.SetInt32("Stats.TotalMoneyIncome", value);
                 dirty = true;

@@ -1,6 +1,7 @@
 using System;
+using Action = System.Action;
 using Alpha;
-using Alpha.Player;
+using static Alpha.Player;
 using FenraNia;
 using Facebook.Unity;
 using uxLib;

@@ -1,7 +1,8 @@
 using System;
+using Action = System.Action;
 using System.Linq;
 using Alpha;
-using Alpha.Player;
+using static Alpha.Player;
 using FenraNia;
 using Facebook.Unity;
 using uxLib;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using TouchScript.Gestures;
 using System;
+using Action = System.Action;
 using Alpha;
 
 public class QuestControl : KGUI, IBackCatcher

@@ -1,8 +1,10 @@
 using System;
+using Action = System.Action;
 using System.Collections;
 using System.Collections.Generic;
 using Alpha;
 using UnityEngine;
+using uxLib;
 using uxLib.Analytics;
 
 #pragma warning disable 0108
@@ -355,7 +357,7 @@ public class Gameplay : UnityObject, IBackCatcher {
 	        switch (e.Type) {
 	            case ActOfGod.Types.War:
 	                if (Factions.Instance.Military.Reputation <= 0) {
-	                    SceneController.Instance.DialogsPool.ShowDialog(Dialogs.WarDefeatDialog());
+	                    SceneController.Instance.DialogsPool.ShowDialog(Dialogs.WarDefeatDialog(null));
                         SceneController.Instance.DialogsPool.ShowDialog(RevolutionDialog.Show(true, RevolutionReason.WarLost));
 	                    Player.RealPlayer.WarsDefeated++;
 	                    needToRedrawMainScreen = true;
@@ -736,7 +738,7 @@ public class Gameplay : UnityObject, IBackCatcher {
 	}
 
 	private void GoBack() {
-		SceneController.Instance.DialogsPool.ShowDialog(SimpleMessage.Show(message: MessageMode.YesNoMessage, callback: (res) => {
+		SceneController.Instance.DialogsPool.ShowDialog(SimpleMessage.Show(MessageMode.YesNoMessage, Color.white, (res) => {
 		    uxFlurry.Instance.LogEvent("Gameplay_ManualExit", "Decision", res.IsPositive ? "Exit" : "Dismiss");
 			if (res.IsPositive) {
 			    if (TutorialHand.Instance != null) {
@@ -744,7 +746,7 @@ public class Gameplay : UnityObject, IBackCatcher {
 			    }
 				Help.EndGame();
 			}
-		}, buttonText: LangLibrary.GetText("Game.Exit")));
+		}, LangLibrary.GetText("Game.Exit")));
 	}
 
     #region IBackCatcher

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Alpha;
+using uxLib;
 
 [AddComponentMenu("K HUD/KText")]
 public class KText : KGUI

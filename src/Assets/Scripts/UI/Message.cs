@@ -1,6 +1,8 @@
 using Alpha;
 using System;
+using Action = System.Action;
 using UnityEngine;
+using uxLib;
 
 public class Message : Dialog {
 	public const int LAYER = 8;

@@ -104,7 +104,7 @@ public class TurnsCounter : KGUI
         if (_security == null)
             return;
 
-        Animations.BreakShield(_lSecurity);
+        Animations.BreakShield(_lSecurity, false);
         Animations.BreakShield(_rSecurity, true, 0, () => { Destroy(_security); });
 
         SoundManager.Instance.PlaySfx("Audio/SFX/ui_shield_destroyed", true);

@@ -1,4 +1,5 @@
 using System;
+using Action = System.Action;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
@@ -183,7 +184,7 @@ public class FullVersionDialog : Dialog
 		//Drop blur will always start after delay + offset
 		DropBlur(delay+offset);
 
-		Animations.VerticalFlipOut(_back, delay, delegate {
+		Animations.VerticalFlipOut(_back, delay, callBack: delegate {
 			base.AnimateOut();
 		});
 	}

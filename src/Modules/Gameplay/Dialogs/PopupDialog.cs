@@ -342,7 +342,7 @@ public class PopupDialog : Dialog
 		//Drop blur will always start after delay + offset
 		DropBlur(delay+offset);
 
-		Animations.VerticalFlipOut(new ActionTransformTarget(_back.transform, true), delay, delegate {
+		Animations.VerticalFlipOut(new ActionTransformTarget(_back.transform, true), delay, callBack: delegate {
 			base.AnimateOut();
 		});
 	}

@@ -1,4 +1,5 @@
 using System;
+using Action = System.Action;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -176,7 +177,7 @@ public class RateItDialog : Dialog
 		//Drop blur will always start after delay + offset
 		DropBlur(delay+offset);
 
-		Animations.VerticalFlipOut(new ActionTransformTarget(_back.transform, true), delay, delegate {
+		Animations.VerticalFlipOut(new ActionTransformTarget(_back.transform, true), delay, callBack: delegate {
 			base.AnimateOut();
 		});
 	}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Alpha;
-using Alpha.Player;
+using static Alpha.Player;
 using UnityEngine;
 using uxLib;
 using uxLib.Analytics;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Alpha;
+using uxLib;
 
 
 public class AchievementView:KGUI

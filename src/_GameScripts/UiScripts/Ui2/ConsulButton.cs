@@ -1,6 +1,8 @@
 using System;
+using Action = System.Action;
 using Alpha;
 using UnityEngine;
+using uxLib;
 
 public class ConsulButton:KSpriteButton {
 	private KSprite _icon;

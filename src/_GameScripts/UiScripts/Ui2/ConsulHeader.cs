@@ -1,5 +1,6 @@
 using Alpha;
 using UnityEngine;
+using uxLib;
 
 public class ConsulHeader:KText {
 	private KSprite _icon;

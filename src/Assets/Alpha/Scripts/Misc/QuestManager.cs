@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using Alpha.JsonFX.Json;
-using Alpha.Game;
-using Alpha.Player;
+using static Alpha.Player;
 
 public class QuestManager : MonoBehaviour
 {
@@ -127,7 +125,7 @@ public class QuestManager : MonoBehaviour
             TargetValue = RealPlayer.DataRoot.GetInt32("Quest.TargetValue", 0);
 
             // Checking if the quest is completed
-            if (QuestControl.Instance.CurrentStatus == QuestStatus.Unavailable)
+            if (QuestControl.Instance.CurrentStatus == QuestControl.Status.ActiveQuest)
                 CurrentQuest.Target();
         }
     }

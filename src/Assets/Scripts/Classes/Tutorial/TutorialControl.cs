@@ -1,6 +1,8 @@
 using UnityEngine;
+using Alpha;
 using System.Collections;
 using System.Collections.Generic;
+using uxLib;
 
 public class TutorialControl : KGUI, IBackCatcher
 {

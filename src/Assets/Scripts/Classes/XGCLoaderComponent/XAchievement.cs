@@ -4,7 +4,7 @@ namespace Alpha
 
   public class Achievement : uxAchievement
   {
-    public Achievement(string name, int count, bool oneSession, params int[] answers)
+    public Achievement(string name, int count, bool oneSession = false, params int[] answers)
       : base(uxAssembly.Instance.GetAchievementId(name))
     {
       _caption    = string.Format("Ach.{0}.Title",       name);

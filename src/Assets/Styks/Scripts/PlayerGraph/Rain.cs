@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
-using Alpha.Player;
-using Alpha.Game;
+using static Alpha.Player;
 
 public class Rain : MonoBehaviour
 {

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Alpha;
+using uxLib;
 
 public class NotificationControl : KGUI, IActionTarget, INotification {
 

@@ -1,6 +1,8 @@
 using System;
+using Action = System.Action;
 using UnityEngine;
 using Alpha;
+using uxLib;
 
 public class OilButton : KSpriteButton {
 

@@ -5,8 +5,7 @@ using uxLib;
 using System.Linq;
 using SmartLocalization;
 using Alpha;
-using Alpha.SceneObjects;
-using Alpha.Player;
+using static Alpha.Player;
 
 public class SettingsDialog : Dialog {
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Action = System.Action;
 using Alpha;
 
 public static class Animations
@@ -274,7 +275,7 @@ public static class Animations
 			new ActionEaseBounceOut (new ActionPositionTo (position, 0.4f))));
 	}
 
-	public static void XBounce (IActionTarget target, float x)
+	public static void XBounce (IActionTarget target, float x = 0.25f)
 	{
 		target.RunAction (new ActionSequence (
 			new ActionEaseElasticIn (new ActionScaleTo (new Vector3 (1 + x, 1 - x * 0.5f, 1), 0.3f)),

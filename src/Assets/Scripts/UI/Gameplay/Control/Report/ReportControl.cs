@@ -1,7 +1,9 @@
 using System;
+using Action = System.Action;
 using System.Collections;
 using UnityEngine;
 using Alpha;
+using uxLib;
 
 public class ReportControl : KGUI
 {

@@ -47,7 +47,7 @@ public class ReportHeader : KGUI
         _fee.transform.parent = _titleBack.transform;
         _fee.TextColor = Color.black;
         _fee.TitleText = LangLibrary.GetText("Report.Fee");
-        _fee.Number = Player.RealPlayer.Fee;
+        _fee.Number = Alpha.Player.RealPlayer.Fee;
         _fee.Load();
         _fee.gameObject.AddComponent<FeeUpdater>();
         _fee.transform.localPosition = new Vector3(Help.ScreenCenter.x - LR_MARGIN - _fee.Size.x, 0, -0.1f);

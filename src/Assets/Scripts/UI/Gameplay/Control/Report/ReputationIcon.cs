@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using uxLib;
 
 public class ReputationIcon : KSprite
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using uxLib;
 
 public class ReputationTutorial : TalkCloud
 {

@@ -47,8 +47,8 @@ public class QuestionControl : KText
 		_isActiveConsul = withActiveConsul;
 
 		NativePosition(0.5f, 0.65f, -2);
-		HorizontalAlignment = HorizontalAlignment.Center;
-		VerticalAlignment = VerticalAlignment.Center;
+		HorizontalAlignment = TextLabel.HorizontalAlignment.Center;
+		VerticalAlignment = TextLabel.VerticalAlignment.Center;
 		FontSize = 36;
 		FontPath = "Fonts/MyriadPro";
 		MaxWidth = Help.ScreenSize.x*0.95f;
@@ -374,7 +374,7 @@ public class QuestionControl : KText
 																	_noButton.SimulatePress();
 																break;
 															case Help.TryToPayResult.NotEnough:
-																SceneController.Instance.DialogsPool.ShowDialog(RevolutionDialog.Show(isRed: true, rev: RevolutionReason.NotEnoughMoney));
+																SceneController.Instance.DialogsPool.ShowDialog(RevolutionDialog.Show(true, RevolutionReason.NotEnoughMoney));
 																Destroy(0);
 																break;
 														}

@@ -17,8 +17,8 @@ public class QuestionHeader : KText
 
 	public void Load(Target target = null)
 	{
-		HorizontalAlignment = HorizontalAlignment.Center;
-		VerticalAlignment = VerticalAlignment.Center;
+		HorizontalAlignment = uxLib.TextLabel.HorizontalAlignment.Center;
+		VerticalAlignment = uxLib.TextLabel.VerticalAlignment.Center;
 		FontSize = 80;
 		FontPath = "Fonts/Rodchenko";
 		base.Color = Palette.DarkRed;

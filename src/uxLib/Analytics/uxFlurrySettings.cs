@@ -1,0 +1,7 @@
+namespace uxLib.Analytics
+{
+    public class uxFlurrySettings
+    {
+        public bool Enabled;
+    }
+}

@@ -1,0 +1,7 @@
+namespace uxLib.Facebook
+{
+    public class uxFacebookSettings
+    {
+        public bool Enabled;
+    }
+}

@@ -1,0 +1,7 @@
+namespace uxLib.GameCenter
+{
+    public class uxGameCenterSettings
+    {
+        public bool Enabled;
+    }
+}

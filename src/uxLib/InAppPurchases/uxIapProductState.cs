@@ -1,0 +1,8 @@
+namespace uxLib.InAppPurchases
+{
+    public enum uxIapProductState
+    {
+        OutOfDate,
+        Updated
+    }
+}

@@ -1,0 +1,7 @@
+namespace uxLib.InAppPurchases
+{
+    public class uxInAppPurchasesSettings
+    {
+        public bool Enabled;
+    }
+}

@@ -1,0 +1,39 @@
+// Stands in for TouchScript's gestures the game adds: press, release, tap (recognised by a tap), flick, pan and scale (never recognised by a tap).
+using System;
+using UnityEngine;
+
+namespace TouchScript.Gestures
+{
+    public class PressGesture : Gesture
+    {
+    }
+
+    public class ReleaseGesture : Gesture
+    {
+    }
+
+    public class TapGesture : Gesture
+    {
+    }
+
+    public class FlickGesture : Gesture
+    {
+        public Vector2 ScreenFlickVector { get; private set; }
+    }
+
+    public class PanGesture : Gesture
+    {
+        public event EventHandler<EventArgs> PanStarted;
+        public event EventHandler<EventArgs> Panned;
+        public event EventHandler<EventArgs> PanCompleted;
+    }
+
+    public class ScaleGesture : Gesture
+    {
+        public event EventHandler<EventArgs> ScaleStarted;
+        public event EventHandler<EventArgs> Scaled;
+        public event EventHandler<EventArgs> ScaleCompleted;
+
+        public float LocalDeltaScale { get; private set; }
+    }
+}
