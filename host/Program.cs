@@ -54,6 +54,7 @@ public static class Program
         var camera = new GameObject("Camera").AddComponent<tk2dCamera>();
         camera.nativeResolutionWidth = 1080;
         camera.nativeResolutionHeight = 1920;
+        camera.gameObject.AddComponent<ScreenWater>().enabled = false;
         new GameObject("SceneRoot");
         new GameObject("AppDelegate").AddComponent<AppDelegate>();
         Engine.Run(SETTLE_SECONDS);
@@ -69,7 +70,7 @@ public static class Program
         switch (words[0])
         {
             case "tap":
-                var target = TouchManager.Tappable.FirstOrDefault(o => o.name == arg);
+                var target = TouchManager.Tappable.LastOrDefault(o => o.name == arg);
                 if (target == null)
                     return "nothing to tap named '" + arg + "'\n";
                 if (!TouchManager.Tap(target))

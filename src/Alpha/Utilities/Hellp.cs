@@ -270,12 +270,12 @@ public static class Help
                 switch(res)
                 {
                     case TryToPayResult.Secceded:
-                        var report = new GameObject("Report").AddComponent<ReportControl>();
-                        report.transform.parent = Gameplay.Instance.transform;
-                        report.LoadPassion(faction, answer, isPositive);
                         Gameplay.Instance.HideGui();
                         GameSession.Current.NeedToTurnsUp = true;
                         Gameplay.Instance.TurnsUp();
+                        var report = new GameObject("Report").AddComponent<ReportControl>();
+                        report.transform.parent = Gameplay.Instance.transform;
+                        report.LoadPassion(faction, answer, isPositive);
                         break;
                     case TryToPayResult.InAppBought:
                         OpenPassionResult(faction, isPositive);
