@@ -69,7 +69,7 @@ public static class Program
         switch (words[0])
         {
             case "tap":
-                var target = TouchManager.Tappable.FirstOrDefault(o => o.name == arg);
+                var target = TouchManager.Tappable.LastOrDefault(o => o.name == arg);
                 if (target == null)
                     return "nothing to tap named '" + arg + "'\n";
                 if (!TouchManager.Tap(target))

@@ -40,7 +40,7 @@ namespace com.uxlib.iap.googleplay
         {
             int requestId = ++_lastRequestId;
             UnityPlayer.UnitySendMessage(UnityObject, "OnProductsDetailsResponse",
-                JsonSerializer.Serialize(new { requestId = requestId, resultCode = IAP_OK, data = new object[0] }));
+                JsonSerializer.Serialize(new { requestId = requestId, resultCode = IAP_OK, data = System.Array.ConvertAll(productIds, id => new { productId = id, price = "$0.99" }) }));
             return requestId;
         }
 
