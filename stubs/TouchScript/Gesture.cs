@@ -20,7 +20,7 @@ namespace TouchScript.Gestures
             get { return _activeTouches; }
         }
 
-        public Vector2 ScreenPosition { get; private set; }
+        public Vector2 ScreenPosition { get; internal set; }
 
         internal void Recognize()
         {

@@ -1,4 +1,4 @@
-// Stands in for TouchScript's gestures the game adds: press, release, tap (recognised by a tap), flick, pan and scale (never recognised by a tap).
+// Stands in for TouchScript's gestures the game adds: press, release, tap (recognised by a tap), flick and scale (never recognised by a tap), pan (a drag).
 using System;
 using UnityEngine;
 
@@ -26,6 +26,17 @@ namespace TouchScript.Gestures
         public event EventHandler<EventArgs> PanStarted;
         public event EventHandler<EventArgs> Panned;
         public event EventHandler<EventArgs> PanCompleted;
+
+        // 0: the finger lands, 1: it moves, 2: it lifts
+        internal void Pan(int phase, Vector2 at)
+        {
+            ScreenPosition = at;
+            var handler = phase == 0 ? PanStarted : phase == 1 ? Panned : PanCompleted;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+        }
     }
 
     public class ScaleGesture : Gesture

@@ -1,4 +1,5 @@
-// Stands in for TouchScript's TouchManager: the host puts a finger on an object (press, release, tap) while touch is enabled.
+// Stands in for TouchScript's TouchManager: the host puts a finger on an object (press, release, tap) or drags one
+// across it (pan, over a few frames) while touch is enabled.
 using System.Collections.Generic;
 using System.Linq;
 using TouchScript.Gestures;
@@ -12,6 +13,8 @@ namespace TouchScript
 
     public static class TouchManager
     {
+        const int DRAG_FRAMES = 10;
+
         public static bool Enabled = true;
 
         public static IEnumerable<GameObject> Tappable
@@ -29,6 +32,24 @@ namespace TouchScript
             Recognize<PressGesture>(gestures);
             Recognize<ReleaseGesture>(gestures);
             Recognize<TapGesture>(gestures);
+            return true;
+        }
+
+        public static bool Drag(GameObject target, Vector2 delta)
+        {
+            var pans = GesturesOf(target).OfType<PanGesture>().ToList();
+            if (!Enabled || !Reachable(target) || pans.Count == 0)
+            {
+                return false;
+            }
+            var start = new Vector2(540, 960);
+            pans.ForEach(p => p.Pan(0, start));
+            for (int i = 1; i <= DRAG_FRAMES; i++)
+            {
+                Engine.Frame();
+                pans.ForEach(p => p.Pan(1, start + delta * ((float)i / DRAG_FRAMES)));
+            }
+            pans.ForEach(p => p.Pan(2, start + delta));
             return true;
         }
 

@@ -26,6 +26,7 @@ namespace Alpha
         private void Show(Dialog dialog)
         {
             _current = dialog;
+            dialog.transform.position = new Vector3(Help.ScreenCenter.x, Help.ScreenCenter.y, dialog.transform.position.z);
             dialog.gameObject.SetActive(true);
             if (_blur == null)
                 _blur = new GameObject("Blur");
