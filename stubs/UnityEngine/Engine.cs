@@ -91,9 +91,13 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in Objects.Where(go => go.transform.parent == null))
+            // OnDestroy may make new objects (a singleton asked for again): they go too
+            for (var roots = Roots(); roots.Count > 0; roots = Roots())
             {
-                DestroyNow(go);
+                foreach (var go in roots)
+                {
+                    DestroyNow(go);
+                }
             }
             _objects.Clear();
             _destroyQueue.Clear();
@@ -105,6 +109,11 @@ namespace UnityEngine
             SceneManager.Reset();
             Application.OpenedUrls.Clear();
             Application.IsQuitRequested = false;
+        }
+
+        static List<GameObject> Roots()
+        {
+            return Objects.Where(go => go.transform.parent == null).ToList();
         }
 
         public static void PressKey(KeyCode key)

@@ -26,7 +26,8 @@ namespace Alpha
         private void Show(Dialog dialog)
         {
             _current = dialog;
-            dialog.transform.position = new Vector3(Help.ScreenCenter.x, Help.ScreenCenter.y, dialog.transform.position.z);
+            tk2dCamera camera = SceneController.Instance.tk2dCamera;
+            dialog.transform.position = new Vector3(camera.nativeResolutionWidth / 2, camera.nativeResolutionHeight / 2, dialog.transform.position.z);
             dialog.gameObject.SetActive(true);
             if (_blur == null)
                 _blur = new GameObject("Blur");
