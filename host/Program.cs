@@ -58,6 +58,7 @@ public static class Program
         var camera = new GameObject("Camera").AddComponent<tk2dCamera>();
         camera.nativeResolutionWidth = 1080;
         camera.nativeResolutionHeight = 1920;
+        camera.gameObject.AddComponent<ScreenWater>().enabled = false;
         new GameObject("SceneRoot");
         new GameObject("AppDelegate").AddComponent<AppDelegate>();
         Settle();
