@@ -203,6 +203,9 @@ public class FactionReport : UnityObject
                 Animations.DropDown(cross, delay += DELAY);
         }
 
+        if (value > 10 && value > old)
+            Player.RealPlayer.SetGoldCount(_faction, Player.RealPlayer.GetGoldCount(_faction) + value - Mathf.Max(old, 10));
+
         for (int i = old - 1; i >= value; --i)
         {
             FlipOff(Items[i], delay += DELAY);
