@@ -36,10 +36,24 @@ namespace Alpha
 
         private bool _isShown;
 
+        private System.Action _callBack;
+
         /// <summary>
-        /// Runs once the dialog has animated out
+        /// Runs once, when the dialog has animated out (or when a subclass calls it first)
         /// </summary>
-        public System.Action CallBack { get; set; }
+        public System.Action CallBack
+        {
+            get { return _callBack == null ? null : new System.Action(RunCallBack); }
+            set { _callBack = value; }
+        }
+
+        private void RunCallBack()
+        {
+            var callBack = _callBack;
+            _callBack = null;
+            if (callBack != null)
+                callBack();
+        }
 
         public virtual System.Action OnBackButtonPressed
         {
