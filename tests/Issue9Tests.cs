@@ -105,7 +105,7 @@ public class Issue9Tests
         people.ActiveDisorder.TurnsLeft = 1;
         Answer("Army");
         people.Reputation = 1;
-        Next(6);
+        Next(1);
         Assert.Equal("A faction in the red zone rose against you", MarkedReason());
     }
 
@@ -255,7 +255,7 @@ public class Issue9Tests
         Next();
         Answer("Army");
         people.Reputation = 2;
-        Next(5);
+        Next(1);
         Assert.Equal("An assassin got to you", MarkedReason());
 
         Do("tap OkButton", "wait 6");
@@ -276,21 +276,20 @@ public class Issue9Tests
         Assert.Equal(1, GameSession.Current.Turns);
     }
 
+    // a game, then the player logs in on the main menu, a friend has 42 turns: the next result crowns the friend
     [Fact]
     public void ResultCrownsTheFacebookFriendsLeader()
     {
-        var save = NewSave();
-        Player.RealPlayer = new Player();
-        Program.Boot(save);
+        Play();
+        Do("tap MenuButton", "wait 2", "tap Button", "wait 6", "tap MenuButton", "wait 3", "tap CloseButton", "wait 4");
         Do("tap Facebook", "wait 2");
-        var store = Path.Combine(save, "Facebook.json");
+        var store = Path.Combine(Application.persistentDataPath, "Facebook.json");
         var json = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(store));
         json["users"]["1"] = new System.Text.Json.Nodes.JsonObject { ["name"] = "Friend", ["score"] = 42 };
         File.WriteAllText(store, json.ToJsonString());
         try
         {
-            Play(save);
-            Do("tap MenuButton", "wait 2", "tap Button", "wait 6");
+            Do("tap Buttons", "wait 2", "tap MenuButton", "wait 2", "tap Button", "wait 6");
             Assert.Equal(GameState.State.Result, Screen);
             Assert.Equal("42", GameObject.Find("Friend").GetComponentInChildren<KText>().Text);
         }

@@ -299,6 +299,7 @@ public static class FacebookHelper
 
 	public static IEnumerator RequestScoresCoroutine()
 	{
+		yield return null;
 		var trigger = false;
 		FBUserData[] users = null;
 
