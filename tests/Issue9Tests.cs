@@ -93,10 +93,13 @@ public class Issue9Tests
         people.ActiveDisorder = new Disorder(Disorder.Types.Plot);
         Next(10);
         Assert.Equal(GameState.State.Question, Screen);
+        int asked = (int)GameSession.Current.State.Values["Question"].Value;
+        int bribe = DataBase.Instance.Questions.Single(q => q.Id == asked).Negative.Cost;
         int money = GameSession.Current.Money;
 
         Do("tap NoButton", "wait 6");
-        Assert.Equal(money - 300000 - Player.RealPlayer.Fee, GameSession.Current.Money);
+        Assert.True(bribe >= 300000);
+        Assert.Equal(money - bribe - Player.RealPlayer.Fee, GameSession.Current.Money);
         Assert.Equal(1, Player.RealPlayer.TotalBribes);
 
         people.Reputation = 1;
