@@ -60,7 +60,7 @@ public class Issue10Tests
         Program.Command("tap Police");
         Program.Command("wait 6");
         Program.Command("tap YesButton");
-        Program.Command("wait 8");
+        Program.Command("wait 10");
         Program.Command("tap ContinueButton");
         Program.Command("wait 1");
 
