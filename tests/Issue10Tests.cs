@@ -187,6 +187,19 @@ public class Issue10Tests
         Assert.Null(Voice());
     }
 
+    // a step asked for while the advisor is on his way out (an answer right after skipping him) still comes
+    [Fact]
+    public void StepAddedWhileTheAdvisorLeavesIsShown()
+    {
+        Boot(NewSave(), true);
+        TutorialControl.Instance.AddStep("One", null);
+        Program.Command("wait 1");
+        TutorialControl.Instance.Skip();
+        TutorialControl.Instance.AddStep("Two", null);
+        Program.Command("wait 2");
+        Assert.Contains("\"Two\"", Program.Show());
+    }
+
     [Fact]
     public void PauseSavesAndSchedulesResumeClears()
     {

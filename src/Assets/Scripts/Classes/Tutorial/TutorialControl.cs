@@ -11,7 +11,7 @@ public class TutorialControl : KGUI, IBackCatcher
   {
     get
     {
-      if(_instance == null)
+      if(_instance == null || _instance._destroying)
       {
         _instance = new GameObject("Tutor").AddComponent<TutorialControl>();
       }
