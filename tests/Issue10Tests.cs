@@ -200,6 +200,18 @@ public class Issue10Tests
         Assert.Contains("\"Two\"", Program.Show());
     }
 
+    // the advisor skipped as he appears: once he is gone the screen takes taps again
+    [Fact]
+    public void AdvisorSkippedAsHeAppearsGivesTouchBack()
+    {
+        Boot(NewSave(), true);
+        TutorialControl.Instance.AddStep("One", null);
+        Assert.True(TouchScript.TouchManager.Tap(GameObject.Find("Man")));
+        Program.Command("wait 3");
+        Assert.Null(GameObject.Find("Tutor"));
+        Assert.True(SceneController.Instance.TouchEnabled);
+    }
+
     [Fact]
     public void PauseSavesAndSchedulesResumeClears()
     {

@@ -165,7 +165,7 @@ public class TutorialControl : KGUI, IBackCatcher
     _man.RunAction(
       new ActionSequence(
         new ActionEaseElasticOut(new ActionScaleTo(new Vector3(1f, 1f, 1f), 0.5f), Mathf.PI * 0.25f),
-        new ActionCallFunc((f) => { Cloud.AnimateIn(null); })
+        new ActionCallFunc((f) => { if(!_destroying) Cloud.AnimateIn(null); })
                     ));
   }
 
