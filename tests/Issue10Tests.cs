@@ -65,6 +65,7 @@ public class Issue10Tests
         Program.Command("wait 1");
 
         Assert.Equal(GameConst.STARTING_CONSUL + 4, player.Consul);
+        Assert.Equal(1, FindAchievement("Performer").Value);
         Assert.InRange(player.NextQuestTime, player.SafeUtcNow.AddHours(23.9), player.SafeUtcNow.AddDays(1));
         Program.Command("wait 6");
         Assert.Null(QuestManager.Instance.CurrentQuest);
