@@ -60,11 +60,12 @@ public class Issue10Tests
         Program.Command("tap Police");
         Program.Command("wait 6");
         Program.Command("tap YesButton");
-        Program.Command("wait 8");
+        Program.Command("wait 10");
         Program.Command("tap ContinueButton");
         Program.Command("wait 1");
 
         Assert.Equal(GameConst.STARTING_CONSUL + 4, player.Consul);
+        Assert.Equal(1, FindAchievement("Performer").Value);
         Assert.InRange(player.NextQuestTime, player.SafeUtcNow.AddHours(23.9), player.SafeUtcNow.AddDays(1));
         Program.Command("wait 6");
         Assert.Null(QuestManager.Instance.CurrentQuest);
@@ -185,6 +186,31 @@ public class Issue10Tests
         Program.Command("wait 5");
         Assert.Null(GameObject.Find("Tutor"));
         Assert.Null(Voice());
+    }
+
+    // a step asked for while the advisor is on his way out (an answer right after skipping him) still comes
+    [Fact]
+    public void StepAddedWhileTheAdvisorLeavesIsShown()
+    {
+        Boot(NewSave(), true);
+        TutorialControl.Instance.AddStep("One", null);
+        Program.Command("wait 1");
+        TutorialControl.Instance.Skip();
+        TutorialControl.Instance.AddStep("Two", null);
+        Program.Command("wait 2");
+        Assert.Contains("\"Two\"", Program.Show());
+    }
+
+    // the advisor skipped as he appears: once he is gone the screen takes taps again
+    [Fact]
+    public void AdvisorSkippedAsHeAppearsGivesTouchBack()
+    {
+        Boot(NewSave(), true);
+        TutorialControl.Instance.AddStep("One", null);
+        Assert.True(TouchScript.TouchManager.Tap(GameObject.Find("Man")));
+        Program.Command("wait 3");
+        Assert.Null(GameObject.Find("Tutor"));
+        Assert.True(SceneController.Instance.TouchEnabled);
     }
 
     [Fact]
