@@ -192,10 +192,23 @@ public static class Program
     public static string Show()
     {
         var text = new StringBuilder();
-        foreach (var label in UnityEngine.Object.FindObjectsOfType<uxLib.TextLabel>())
+        // a run of the same text under one parent (a report's crosses) is one line: "X" x8 in Police
+        var lines = UnityEngine.Object.FindObjectsOfType<uxLib.TextLabel>().Where(l => !string.IsNullOrEmpty(l.Text))
+            .Select(l => "  \"" + l.Text.Replace("\n", " ") + (OnScreen(l) ? "\"" : "\" (off screen)")
+                + (l.transform.parent != null && l.transform.parent.parent != null ? "\0" + l.transform.parent.parent.name : ""));
+        string last = null;
+        int count = 0;
+        foreach (var line in lines.Concat(new string[] { null }))
         {
-            if (!string.IsNullOrEmpty(label.Text))
-                text.Append("  \"").Append(label.Text.Replace("\n", " ")).Append(OnScreen(label) ? "\"\n" : "\" (off screen)\n");
+            if (line == last)
+            {
+                count++;
+                continue;
+            }
+            if (last != null)
+                text.Append(count > 1 ? last.Replace("\0", " x" + count + " in ") : last.Split('\0')[0]).Append('\n');
+            last = line;
+            count = 1;
         }
         var sprites = UnityEngine.Object.FindObjectsOfType<tk2dBaseSprite>().Where(s => OnScreen(s) && s.color.a > 0)
             .Select(s => s.GetCurrentSpriteDef()).Where(d => d != null).GroupBy(d => d.name)
