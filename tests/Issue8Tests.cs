@@ -110,9 +110,10 @@ public class Issue8Tests
         var question = Receive();
         Play("tap Consul", "wait 2", "tap YesButton", "wait 3");
         Assert.Equal(0, Player.RealPlayer.Consul);
-        var hints = Program.Show().Split('\n').Where(l => System.Text.RegularExpressions.Regex.IsMatch(l, "^  \"\\+\\d+\"$"));
+        var hints = UnityEngine.Object.FindObjectsOfType<uxLib.TextLabel>().Select(l => l.Text)
+            .Where(t => t != null && System.Text.RegularExpressions.Regex.IsMatch(t, "^\\+\\d+$"));
         var gains = question.Positive.Reputation.Concat(question.Negative.Reputation).Where(d => d > 0);
-        Assert.Equal(gains.Select(d => "  \"+" + d + "\"").OrderBy(s => s), hints.OrderBy(s => s));
+        Assert.Equal(gains.Select(d => "+" + d).OrderBy(s => s), hints.OrderBy(s => s));
 
         Play("tap NoButton", "wait 10");
         Assert.Equal(no + 1, Player.RealPlayer.NoAnswers);
