@@ -92,11 +92,13 @@ public class Issue10Tests
         var player = Boot(save, true);
         player.DataRoot.SetInt32("Achievement.SayNo", 7, true);
         player.DataRoot.SetInt32("Achievement.Thinker", 7, true);
+        player.DataRoot.SetInt32("Achievement.Plots", 10, true);
 
         Program.Command("tap Buttons");
         Program.Command("wait 3");
         var sayNo = FindAchievement("SayNo");
         Assert.Equal(0, sayNo.Value);
+        Assert.True(FindAchievement("Plots").IsGained);
         Assert.Equal(7, FindAchievement("Thinker").Value);
 
         sayNo.Value = 14;
@@ -222,8 +224,9 @@ public class Issue10Tests
         Program.Command("wait 3");
 
         Program.Command("pause");
-        var daily = new DateTime(player.SafeUtcNow.Year, player.SafeUtcNow.Month, player.SafeUtcNow.Day, 21, 0, 0);
-        if (player.SafeUtcNow.ToLocalTime().Hour >= 21)
+        var now = player.SafeUtcNow.ToLocalTime();
+        var daily = new DateTime(now.Year, now.Month, now.Day, 21, 0, 0);
+        if (now.Hour >= 21)
             daily = daily.AddDays(1);
         Assert.Equal(new[]
         {
@@ -240,9 +243,26 @@ public class Issue10Tests
         Assert.Equal(GameState.State.Audience, GameSession.Current.State.Type);
     }
 
-    // the clock the game keeps (Player.LastDateTime) says it is 22:00 tomorrow: the daily comes the day after, at 21:00
+    // the clock the game keeps (Player.LastDateTime) says it is 22:00 tomorrow in Los Angeles (06:00 the day after in
+    // UTC): the daily comes the day after, at 21:00 local time
     [Fact]
     public void DailyNotificationAfterNineGoesToTheNextDay()
+    {
+        var zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "America/Los_Angeles");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            DailyAfterNine();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    static void DailyAfterNine()
     {
         var late = DateTime.Today.AddDays(1).AddHours(22).ToUniversalTime();
         Player.RealPlayer = new Player();
@@ -256,7 +276,7 @@ public class Issue10Tests
         Program.Boot(save);
         Program.Command("pause");
 
-        var daily = new DateTime(late.Year, late.Month, late.Day, 21, 0, 0).AddDays(1).ToUniversalTime();
+        var daily = DateTime.Today.AddDays(2).AddHours(21).ToUniversalTime();
         Assert.Contains("Notify.Daily at " + daily.ToString("u") + ", badge 1: The factions are waiting for your audience!",
             LocalNotificationsHelper.Scheduled);
     }
@@ -279,5 +299,11 @@ public class Issue10Tests
         police.Reputation = row.UpdateValue(1);
         Assert.Equal(3, player.GetGoldCount(police));
         Assert.Equal(3, player.GoldCrossGained);
+
+        var family = new GameObject("Row").AddComponent<FactionReport>();
+        Factions.Instance.Family.Reputation = -1;
+        family.Create(Factions.Instance.Family, Color.white);
+        Assert.Equal(3, family.UpdateValue(4));
+        Assert.Equal(3, family.Items.Count);
     }
 }

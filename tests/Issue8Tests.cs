@@ -76,7 +76,10 @@ public class Issue8Tests
     {
         StartPastTutorials();
         int money = GameSession.Current.Money, yes = Player.RealPlayer.YesAnswers, fee = Player.RealPlayer.Fee;
+        int income = Player.RealPlayer.TotalMoneyIncome;
         var reputations = Reputations();
+        // the faction asks one of its questions whose Yes brings a profit
+        Factions.Instance.All.First(f => f != GameSession.Current.LastAudienceFaction && f.Jailed <= 0).Questions.RemoveAll(q => q.Positive.Cost >= 0);
 
         var question = Receive();
         int turns = GameSession.Current.Turns;
@@ -88,6 +91,7 @@ public class Issue8Tests
         Assert.Equal(money - question.Positive.Cost - fee + Salaries(), GameSession.Current.Money);
         Assert.Equal(reputations.Select((r, i) => r + question.Positive.Reputation[i]), Reputations());
         Assert.Equal(yes + 1, Player.RealPlayer.YesAnswers);
+        Assert.Equal(income - question.Positive.Cost + Salaries(), Player.RealPlayer.TotalMoneyIncome);
         var report = Program.Show();
         Assert.Contains(LangLibrary.GetText("Report.Title"), report);
         Assert.Contains(Help.FormatMoney(GameSession.Current.Money), report);

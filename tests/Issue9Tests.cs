@@ -76,6 +76,9 @@ public class Issue9Tests
         Assert.Equal(GameState.State.Question, Screen);
         int asked = (int)GameSession.Current.State.Values["Question"].Value;
         Assert.Equal(1, DataBase.Instance.Questions.Single(q => q.Id == asked).Type);
+        Do("tap MoneyIcon", "wait 1");
+        Assert.Contains(LangLibrary.GetText("Game.MoneyHint"), Program.Show());
+        Do("tap Cloud");
 
         Do("tap YesButton", "wait 6");
         Assert.Null(people.ActiveDisorder);

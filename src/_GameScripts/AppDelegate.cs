@@ -156,7 +156,7 @@ public class AppDelegate : AppDelegateBase
                 "Notify.Daily",
                 LangLibrary.GetText("Notify.Daily"),
                 1,
-                new DateTime(utcNow.Year, utcNow.Month, utcNow.Day, 21, 0, 0).AddDays(1));
+                new DateTime(localNow.Year, localNow.Month, localNow.Day, 21, 0, 0).AddDays(1));
         }
         else
         {
@@ -164,7 +164,7 @@ public class AppDelegate : AppDelegateBase
                 "Notify.Daily", 
                 LangLibrary.GetText("Notify.Daily"), 
                 1,
-                new DateTime(utcNow.Year, utcNow.Month, utcNow.Day, 21, 0, 0));
+                new DateTime(localNow.Year, localNow.Month, localNow.Day, 21, 0, 0));
         }
     }
 }

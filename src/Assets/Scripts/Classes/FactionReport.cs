@@ -196,7 +196,7 @@ public class FactionReport : UnityObject
         int value = old + delta < 0 ? 0 : old + delta;
         float delay = 0;
 
-        for (int i = old; i < value; ++i)
+        for (int i = Mathf.Max(old, 0); i < value; ++i)
         {
             KGUI cross = i < 10 ? CreateCross(i, value <= 3 ? Palette.Red : _positiveColor, false, true) : CreateCross(i - 10, Palette.Gold, true, true);
             if (cross != null)

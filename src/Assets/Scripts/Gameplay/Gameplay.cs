@@ -303,6 +303,7 @@ public class Gameplay : UnityObject, IBackCatcher {
 	public void DestroyAdditionalButton() {
 		if (_optionalButton != null) {
 			Animations.FadeOut(_optionalButton, 0f, 1.2f, () => Destroy(_optionalButton.gameObject), 0f);
+			_money.Interactable = true;
 		}
 	}
 

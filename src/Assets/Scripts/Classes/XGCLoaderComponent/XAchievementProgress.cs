@@ -21,7 +21,7 @@ public static class AchievementProgress
     for(int i = 0; i < achievements.Count; i++)
     {
       Achievement ach = achievements[i] as Achievement;
-      if(ach != null && ach.OneSession)
+      if(ach != null && ach.OneSession && !ach.IsGained)
       {
         ach.Value = 0;
       }

@@ -288,7 +288,7 @@ public class QuestionControl : KText
 		if (faction.Questions.Count == 1)
 			question = faction.Questions[0];
 		else
-			question = faction.Questions[Help.Random.Next(0, faction.Questions.Count - 1)];
+			question = faction.Questions[Help.Random.Next(0, faction.Questions.Count)];
 
 		faction.Questions.Remove(question);
 		GameSession.Current.RemovedQuestions.Add(question.Id);
@@ -308,7 +308,7 @@ public class QuestionControl : KText
 		if (faction.PlotQuestions.Count == 1)
 			question = faction.PlotQuestions[0];
 		else
-			question = faction.PlotQuestions[Help.Random.Next(0, faction.PlotQuestions.Count - 1)];
+			question = faction.PlotQuestions[Help.Random.Next(0, faction.PlotQuestions.Count)];
 
 		faction.PlotQuestions.Remove(question);
 
@@ -351,7 +351,7 @@ public class QuestionControl : KText
 																	Animations.HorizontslFlip(_noButton);
 
 																if (answer.Cost < 0)
-																	Player.RealPlayer.TotalMoneyIncome += answer.Cost;
+																	Player.RealPlayer.TotalMoneyIncome -= answer.Cost;
 
 																if (!_withoutReputation)
 																{
