@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Alpha;
@@ -84,6 +85,17 @@ public class Issue9Tests
         Assert.Null(people.ActiveDisorder);
         Assert.Equal(GameConst.JAIL_TURNS, people.Jailed);
         Assert.Equal(1, Player.RealPlayer.TotalJails);
+
+        // every plot question can be drawn, the last one too (an emptied list loads them all again)
+        var police = Factions.Instance.Police;
+        int plots = police.PlotQuestions.Count;
+        var drawn = new HashSet<int>();
+        for (int i = 0; i < 50; i++)
+        {
+            drawn.Add(QuestionControl.GetFractionPlotQuestion(police).Id);
+            police.PlotQuestions.Clear();
+        }
+        Assert.Equal(plots, drawn.Count);
     }
 
     [Fact]

@@ -126,17 +126,6 @@ public class ModelTests
         }
 
         Assert.Equal(asked.OrderBy(id => id), Factions.Instance.Police.Questions.Select(q => q.Id).OrderBy(id => id));
-
-        // every plot question can be drawn, the last one too (an emptied list loads them all again)
-        var police = Factions.Instance.Police;
-        int plots = police.PlotQuestions.Count;
-        var drawn = new HashSet<int>();
-        for (int i = 0; i < 50; i++)
-        {
-            drawn.Add(QuestionControl.GetFractionPlotQuestion(police).Id);
-            police.PlotQuestions.Clear();
-        }
-        Assert.Equal(plots, drawn.Count);
     }
 
     private static void NewGame()
