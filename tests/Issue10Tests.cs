@@ -93,12 +93,18 @@ public class Issue10Tests
         player.DataRoot.SetInt32("Achievement.SayNo", 7, true);
         player.DataRoot.SetInt32("Achievement.Thinker", 7, true);
         player.DataRoot.SetInt32("Achievement.Plots", 10, true);
+        // the last game spent five millions and earned Big spender; its result screen showed the money spent
+        player.DataRoot.SetInt32("Achievement.BudgetMaster", 5000000, true);
+        FindAchievement("BudgetMaster").Initialize(1f);
+        player.DataRoot.SetInt32("Player.MoneySpend", 5000000);
+        Assert.Equal(5000000, player.MoneySpend);
 
         Program.Command("tap Buttons");
         Program.Command("wait 3");
         var sayNo = FindAchievement("SayNo");
         Assert.Equal(0, sayNo.Value);
         Assert.True(FindAchievement("Plots").IsGained);
+        Assert.True(FindAchievement("BudgetMaster").IsGained);
         Assert.Equal(7, FindAchievement("Thinker").Value);
 
         sayNo.Value = 14;

@@ -179,6 +179,7 @@ public class Issue9Tests
         Answer("Police");
         GameSession.Current.Turns = 12;
         GlobalEvents.Instance.War.SafeZone = -100;
+        Factions.Instance.Military.Jailed = 1; // out of jail as the war comes
         Next(3);
         Assert.Equal(GameState.State.War, Screen);
 
@@ -228,6 +229,8 @@ public class Issue9Tests
         Assert.Equal((byte)ReportControl.Type.Cataclysm, GameSession.Current.State.Values["Type"].Value);
         Assert.Equal(before.Select(r => Math.Min(r, 10) - 1), Factions.Instance.All.Select(f => f.Reputation));
         Assert.Equal(0, GameSession.Current.OilBuildProgress);
+        Assert.All(UnityEngine.Object.FindObjectsOfType<KSprite>().Where(s => s.SpritePath == "OilDerrickProgress"),
+            s => Assert.Equal(3f, Math.Abs(s.transform.localPosition.x), 2));
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<Rain>());
 
         foreach (var faction in new[] { "Army", "People", "Family" })

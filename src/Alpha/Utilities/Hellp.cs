@@ -84,7 +84,7 @@ public static class Help
         int awards = 0;
         foreach (var faction in Factions.Instance.All)
         {
-            if (faction.Jailed > -1)
+            if (faction.Jailed > 0)
                 costs += 30000;
             else
                 if (faction.Reputation > 10)

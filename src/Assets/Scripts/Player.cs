@@ -124,11 +124,11 @@ namespace Alpha
             }
             set
             {
-                dirty = dirty || (_moneySpend != value);
+                dirty = dirty || (MoneySpend != value);
 
                 if (dirty)
                 {
-                    AchievementProgress.IncreaseBy("BudgetMaster", value - _moneySpend);
+                    AchievementProgress.IncreaseBy("BudgetMaster", Math.Max(0, value - _moneySpend));
                     _moneySpend = value;
                     DataRoot.SetInt32("Player.MoneySpend", value);
                 }
@@ -828,6 +828,7 @@ namespace Alpha
             }
 
             DataRoot.SetBoolean(String.Format("Stats.{0}.WasGold", faction.KeyName), true);
+            dirty = true;
         }
         /// <summary>
         /// Устанавливает значение Красным за всю сессию.
@@ -840,6 +841,7 @@ namespace Alpha
             }
 
             DataRoot.SetBoolean(String.Format("Stats.{0}.WasRed", faction.KeyName), true);
+            dirty = true;
         }
         #endregion
 
@@ -855,7 +857,7 @@ namespace Alpha
             }
             set
             {
-                dirty = dirty || (IsMainTutorial != value);
+                dirty = dirty || (IsApplicationRated != value);
                 if (dirty)
                 {
                     DataRoot.SetBoolean("Game.IsRated", value);

@@ -412,8 +412,8 @@ public class QuestControl : KGUI, IBackCatcher
 		if(QuestManager.Instance.CurrentQuest != null) {
 			_rewardText.Text = string.Format("+{0} {1}", QuestManager.Instance.CurrentQuest.Reward, 
 			                                                LangLibrary.GetNumeral(QuestManager.Instance.CurrentQuest.Reward, "Consul.OneAdvice", "Consul.FewAdvices", "Consul.ManyAdvices"));
-			_rewardTitle.Text = LangLibrary.GetText ("Quests.Reward");
 		}
+		_rewardTitle.Text = LangLibrary.GetText ("Quests.Reward");
 	}
 
 	public void Hide(Action callBack = null)

@@ -43,8 +43,8 @@ public class Rain : MonoBehaviour
 
     public void StopEffect()
     {
+        _time = _state == 1 ? TRANSITION_TIME - _time : 0f;
         _state = -1;
-        _time = 0f;
     }
 
     public void StartEffect()

@@ -165,7 +165,7 @@ public class OilButton : KSpriteButton {
                 _progress[t].Color = new Color(Palette.Red.r, Palette.Red.g, Palette.Red.b, 0f);
                 _progress[t].transform.parent = transform;
                 _progress[t].transform.rotation = Quaternion.Euler(0f, 0f, -90 * t);
-                _progress[t].transform.position = GetProgressPosition(t);
+                _progress[t].transform.localPosition = GetProgressPosition(t);
             });
         }
     }

@@ -388,7 +388,7 @@ public class ReportControl : KGUI
 
             bool jailed = false;
 
-            if (Factions.Instance.Military.Jailed > -1)
+            if (Factions.Instance.Military.Jailed > 0)
             {
                 Factions.Instance.Military.Jailed = 0;
                 jailed = true;

@@ -41,7 +41,7 @@ public class ReportHeader : KGUI
         _money.transform.localPosition = new Vector3(LR_MARGIN + _moneyIcon.Size.x + ICON_MARGIN - Help.ScreenCenter.x, 0, -0.1f);
         _money.gameObject.AddComponent<MoneyUpdater>();
 
-        _moneyIcon.transform.localPosition = new Vector3(_money.transform.position.x - _moneyIcon.Size.x * 0.5f - 5, -_money.GetTitleHeight(), -0.1f);
+        _moneyIcon.transform.localPosition = new Vector3(_money.transform.localPosition.x - _moneyIcon.Size.x * 0.5f - 5, -_money.GetTitleHeight(), -0.1f);
 
         _fee = new GameObject("Fee").AddComponent<TitledCounter>();
         _fee.transform.parent = _titleBack.transform;

@@ -45,7 +45,7 @@ public class ReputationHint : UnityObject
 
             for (int i = 1; i < _icons.Count; ++i)
             {
-                _icons[i].transform.localPosition = new Vector3(_icons[i - 1].transform.localPosition.x - (_icons[i - 1].Size.x + _icons[i].Size.x) * 0.5f - 1, 0, 0);
+                _icons[i].transform.localPosition = new Vector3(_icons[i - 1].transform.localPosition.x - (_icons[i - 1].Size.x + _icons[i].Size.x) * 0.5f - 1, 0, _icons[i].transform.localPosition.z);
             }
         }
 
