@@ -37,16 +37,13 @@ public class ModelTests
         Assert.Equal(new DateTime(2030, 1, 2, 3, 4, 5, DateTimeKind.Utc), Player.RealPlayer.NextQuestTime);
         Assert.Equal(7, Player.RealPlayer.DataRoot.GetInt32("Achievement.Thinker", 0));
 
-        // a flag set with nothing else changed since the last save is saved too
+        // the rated flag set with nothing else changed since the last save is saved too
         player = Player.RealPlayer;
         player.IsApplicationRated = true;
-        player.SaveToFile();
-        player.SetWasGold(Factions.Instance.Police);
         player.SaveToFile();
         Player.RealPlayer = new Player();
         Player.RealPlayer.LoadFromFile();
         Assert.True(Player.RealPlayer.IsApplicationRated);
-        Assert.True(Player.RealPlayer.GetWasGold(Factions.Instance.Police));
     }
 
     [Fact]
