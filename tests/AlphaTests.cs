@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Alpha;
+using FenraNia;
+using TouchScript;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +41,15 @@ public class AlphaTests
         public System.Action OnBackButtonPressed
         {
             get { return () => BackPresses++; }
+        }
+    }
+
+    // a screen that takes no back press now, as a dialog that is closing
+    class BusyScreen : MonoBehaviour, IBackCatcher
+    {
+        public System.Action OnBackButtonPressed
+        {
+            get { return null; }
         }
     }
 
@@ -155,5 +166,69 @@ public class AlphaTests
         Assert.True(calledBack);
         Assert.True(dialog == null);
         Assert.Equal(0, screen.BackPresses);
+    }
+
+    [Fact]
+    public void BackPassesOverAScreenDestroyedWithoutFreeingItself()
+    {
+        NewTarget("Scene");
+        var screen = new ScreenBelow();
+        BackButtonHelper.Instance.Add(screen);
+        var gone = new GameObject("Gone").AddComponent<BusyScreen>();
+        BackButtonHelper.Instance.Add(gone);
+        Object.Destroy(gone.gameObject);
+        Engine.Run(1);
+
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(1);
+
+        Assert.Equal(1, screen.BackPresses);
+    }
+
+    [Fact]
+    public void ScrollStopsAtASideEdgeComesBackFromAStillReleaseAndEndsOverAStillFrame()
+    {
+        NewTarget("Scene");
+        var scroll = new GameObject("Scroll").AddComponent<UIScroll>();
+        scroll.colliderSize = new Vector2(100, 100);
+        scroll.contentSizeLeft = scroll.contentSizeRight = scroll.contentSizeTop = scroll.contentSizeBottom = 150;
+        Engine.Frame();
+
+        // no bounce at the sides: thrown past the right edge it stops there
+        TouchManager.Drag(scroll.gameObject, new Vector2(400, 0));
+        Engine.Run(2);
+        Assert.Equal(100, scroll.contentOffset.x, 3);
+
+        // pulled past the bottom edge, caught there and let go without a move, it comes back
+        TouchManager.Drag(scroll.gameObject, new Vector2(0, 400));
+        TouchManager.Drag(scroll.gameObject, Vector2.zero);
+        Engine.Run(3);
+        Assert.InRange(scroll.contentOffset.y, 0, 100);
+
+        // a frame in which no time passes does not stop the throw from ending
+        TouchManager.Drag(scroll.gameObject, new Vector2(0, -100));
+        Engine.Frame(0);
+        Engine.Run(3);
+        Assert.False(scroll.isDecelerating);
+    }
+
+    [Fact]
+    public void TimerRunsOutWithNoOneListening()
+    {
+        NewTarget("Scene");
+        var timer = new GameObject("Timer").AddComponent<GameTimer>();
+        timer.TimerMax = 0.5f;
+        timer.Run();
+        var log = new List<string>();
+        Engine.Log = log.Add;
+        Engine.Run(1);
+        Engine.Log = null;
+        Assert.Empty(log);
+    }
+
+    [Fact]
+    public void WhiteTextureIsWhite()
+    {
+        Assert.Equal(Color.white, RuntimeTools.WhiteTexture2D.GetPixel(1, 1));
     }
 }

@@ -148,6 +148,13 @@ public class Issue7Tests
         Do("tap Facebook", "wait 2");
         Assert.True(FB.IsLoggedIn);
         Assert.Contains("Connected", Program.Show());
+        // an init once the SDK is up still calls back; the player's best score before their data has come fails
+        bool initialized = false, submitted = true;
+        FacebookHelper.Init(() => initialized = true);
+        FacebookHelper.User = null;
+        FacebookHelper.SubmitScores(callback: ok => submitted = ok);
+        Assert.True(initialized);
+        Assert.False(submitted);
 
         Do("tap Facebook");
         Assert.Contains("\"" + LangLibrary.GetText("Logout.Yes") + "\"", Program.Show());

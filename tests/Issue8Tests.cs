@@ -129,7 +129,13 @@ public class Issue8Tests
         Assert.Contains(LangLibrary.GetText("Consul.Buy"), Program.Show());
         Play("tap YesButton", "wait 2");
         Assert.Contains(LangLibrary.GetText("IAP.TransactionCanceled"), Program.Show());
-        Play("tap Button", "wait 2", "tap NoButton", "wait 2");
+        // the alert closed by OK or by the back key hands the result on to the buyer
+        Func<int> ended = () => com.uxlib.flurry.FlurryHelper.Events.Count(e => e == "end IAP_BuyAdvisor {Result=Cancelled}");
+        Play("tap Button", "wait 2");
+        int ends = ended();
+        Play("tap YesButton", "wait 2", "back", "wait 2");
+        Assert.Equal(ends + 1, ended());
+        Play("tap NoButton", "wait 2");
         Assert.Equal(0, Player.RealPlayer.Consul);
         Assert.DoesNotContain(LangLibrary.GetText("Consul.Buy"), Program.Show());
     }

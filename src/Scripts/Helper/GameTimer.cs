@@ -8,7 +8,7 @@ public class GameTimer : MonoBehaviour {
     public bool EnableWarnings;
     private float _timerMax = 3;
     private int _warningStart = 3;
-    private int _lastWarning;
+    private int _lastWarning = 3;
     public Action Action;
 
     public float TimeLeft {
@@ -60,7 +60,8 @@ public class GameTimer : MonoBehaviour {
         _timer -= Time.deltaTime;
         if (_timer <= 0) {
             _isRunning = false;
-            TimeReached(this, EventArgs.Empty); // Raise Event
+            if (TimeReached != null)
+                TimeReached(this, EventArgs.Empty); // Raise Event
         } else if (EnableWarnings && _timer <= _lastWarning) {
             Events.Instance.Raise(new TimerWarningEvent(_lastWarning));
             _lastWarning--;

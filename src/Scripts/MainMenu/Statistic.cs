@@ -90,7 +90,7 @@ public class Statistic : UnityObject, IBackCatcher
 	        }
 	    }
 
-        _firstElement = LoadItem("Time", LangLibrary.GetText("Stats.TimeSpend"), new DateTime(RealPlayer.InGameTicks).ToString("HH:MM:SS"));
+        _firstElement = LoadItem("Time", LangLibrary.GetText("Stats.TimeSpend"), new DateTime(RealPlayer.InGameTicks).ToString("HH:mm:ss"));
         LoadItem("Turns", LangLibrary.GetText("Stats.Turns"), RealPlayer.TotalTurns.ToString());
         LoadItem("Money", LangLibrary.GetText("Stats.MoneySpend"), Help.FormatMoney(RealPlayer.TotalMoneySpend));
         LoadItem("Consul", LangLibrary.GetText("Stats.ConsulUsed"), RealPlayer.ConsulUsed.ToString());
@@ -148,7 +148,7 @@ public class Statistic : UnityObject, IBackCatcher
         _backButton.NativePosition(_backButton.Size.x * 0.5f + 20, _backButton.Size.y * 0.5f + 20 + Help.TargetScreenZero.y, -0.7f);
         _backButton.OnPressed +=
             (sender, e) =>
-            SceneTranslatorManager.Instance.SwitchScene("MainMenu", new LinearSceneTranslator(LinearSceneTranslator.Type.Right));
+            GoBack();
 
 		_arrow = new GameObject("Arrow").AddComponent<KSprite>();
 		_arrow.transform.parent = transform;

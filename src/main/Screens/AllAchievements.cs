@@ -71,7 +71,7 @@ public class AllAchievements : UnityObject, IBackCatcher
             {
                 _list.contentSizeBottom = uiItem.transform.position.y + uiItem.Size.y;
             }
-            else if (i == achievements.Count - 1)
+            if (i == achievements.Count - 1)
             {
                 _list.contentSizeTop = -uiItem.transform.position.y + uiItem.Size.y;
             }

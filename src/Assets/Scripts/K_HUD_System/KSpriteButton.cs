@@ -115,12 +115,13 @@ public class KSpriteButton : KButton
 		get
 		{
 			if(!_isLoaded)Load();
-			return _sprite.color;
+			return _sprite!=null ? _sprite.color : NormalColor;
 		}
 		set
 		{
 			if(!_isLoaded)Load();
-			_sprite.color = value;
+			if(_sprite!=null)
+				_sprite.color = value;
 			if(Label!=null)
 				Label.Color =new Color(Label.Color.r,Label.Color.g,Label.Color.b,value.a);
 		}		

@@ -53,7 +53,7 @@ namespace Alpha
             {
                 if (!_whiteTexture2D)
                 {
-                    _whiteTexture2D = ColorPlaneTexture2D(new Color(1f, 1f, 1f, 1f), TextureFormat.Alpha8);
+                    _whiteTexture2D = ColorPlaneTexture2D(new Color(1f, 1f, 1f, 1f), TextureFormat.ARGB32);
                 }
 
                 return _whiteTexture2D;

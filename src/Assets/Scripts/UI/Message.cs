@@ -427,7 +427,6 @@ public class WaitingSplash : SimpleMessage
     // closes the window, used by BackButtonHelper
     public void Close() {
         OnCloseHandler (DialogArgs.Yes);
-        CallBack = null;
     }
 
     public void Alert(string message, Action callback) {

@@ -41,7 +41,7 @@ public class BackButtonHelper : MonoBehaviour {
 
         IBackCatcher item = _catchers.Last();
         // item can be null after unity destroy (if not removed)
-        if (item == null) {
+        if (item == null || item is Object && (Object)item == null) {
             _catchers.Remove(item);
             InvokeNextCatcher();
         }

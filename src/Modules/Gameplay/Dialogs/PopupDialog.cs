@@ -269,7 +269,7 @@ public class PopupDialog : Dialog
 		foreach(KeyValuePair<IActionTarget, bool> pair in _targets)
 		{
 			if(pair.Value == true) pair.Key.Scale = new Vector3(0, 1, 1);
-			else pair.Key.Scale = new Vector3(0, 1, 1);
+			else pair.Key.Scale = new Vector3(1, 0, 1);
 		}
 
 		Animations.VerticalFlipIn(new ActionTransformTarget(_back.transform, true), null ,delegate {

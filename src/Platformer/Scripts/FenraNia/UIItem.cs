@@ -88,7 +88,7 @@ namespace FenraNia {
 		}
 
 		public void SetNeedUpdateItems (bool andParent = false) {
-			if (!andParent && _parent != null) {
+			if (andParent && _parent != null) {
 				_parent._needUpdateItems = true;
 			}
 			_needUpdateItems = true;

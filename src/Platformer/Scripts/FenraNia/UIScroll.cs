@@ -77,11 +77,11 @@ namespace FenraNia {
 
 		protected override void Update () {
 			base.Update ();
-			if (_isDecelerating) {
+			if (_isDecelerating && Time.deltaTime > 0F) {
 				float timeStep = 2F * _decelerateWeight;
 				float frictionValue = _decelerateDensity * Mathf.PI * Mathf.Pow (_decelerateSize, 2F);
 				// Calculate new position
-				if (Mathf.Abs (_dragVelocity.magnitude) > Mathf.Epsilon) {
+				if (Mathf.Abs (_dragVelocity.magnitude) > Mathf.Epsilon || ConfinedOffset (_contentOffset) != _contentOffset) {
 					Vector2 currentOffset = _contentOffset - _dragVelocity * timeStep / (timeStep / (Time.deltaTime) + frictionValue);
 					if (_bounces) {
 						// Check for bounces and confine offset when needed
@@ -95,7 +95,7 @@ namespace FenraNia {
 									_dragVelocity.x *= _decelerateBouncesRatio;
 								}
 								else {
-									currentOffset.x = 0F;
+									currentOffset.x = confinedOffset.x;
 									_dragVelocity.x = 0F;
 								}
 							}
@@ -105,7 +105,7 @@ namespace FenraNia {
 									_dragVelocity.x *= _decelerateBouncesRatio;
 								}
 								else {
-									currentOffset.x = 0F;
+									currentOffset.x = confinedOffset.x;
 									_dragVelocity.x = 0F;
 								}
 							}
@@ -117,7 +117,7 @@ namespace FenraNia {
 									_dragVelocity.y *= _decelerateBouncesRatio;
 								}
 								else {
-									currentOffset.y = 0F;
+									currentOffset.y = confinedOffset.y;
 									_dragVelocity.y = 0F;
 								}
 							}
@@ -127,7 +127,7 @@ namespace FenraNia {
 									_dragVelocity.y *= _decelerateBouncesRatio;
 								}
 								else {
-									currentOffset.y = 0F;
+									currentOffset.y = confinedOffset.y;
 									_dragVelocity.y = 0F;
 								}
 							}
@@ -158,7 +158,7 @@ namespace FenraNia {
 					_dragVelocity.y = newDragVelocity.y != Mathf.Infinity ? newDragVelocity.y : 0F;
 				}
 				// Calculate new zoom
-				if (Mathf.Abs (_zoomVelocity) > Mathf.Epsilon) {
+				if (Mathf.Abs (_zoomVelocity) > Mathf.Epsilon || ConfinedZoom (_contentZoom) != _contentZoom) {
 					float currentZoom = _contentZoom - _zoomVelocity * timeStep / (timeStep / (Time.deltaTime) + frictionValue);
 					if (_bounces) {
 						// Check for bounces and confine zoom when needed

@@ -23,7 +23,11 @@ public static class FacebookHelper
 	public static void Init(InitDelegate onInitComplete = null)
 	{
 		if (FB.IsInitialized)
+		{
+			if (onInitComplete != null)
+				onInitComplete();
 			return;
+		}
 
 		FB.Init(() =>
 		        {
@@ -252,7 +256,7 @@ public static class FacebookHelper
 
 	public static void SubmitScores(int score = -1, Action<bool> callback = null)
 	{
-		if (!FB.IsLoggedIn)
+		if (!FB.IsLoggedIn || (score < 0 && User == null))
 		{
 			if (callback != null)
 				callback(false);

@@ -47,6 +47,6 @@ public class FriendControl : KGUI
     /// </summary>
     public Vector3 GetCrownPosition()
     {
-        return _photo.transform.position + new Vector3(0, _photo.Size.y * 0.5f - 60, 0);
+        return _photo.transform.position + new Vector3(0, _photo.Size.y * 0.5f - 45, 0);
     }
 }

@@ -217,7 +217,7 @@ public class SettingsDialog : Dialog {
 		_effectsButton.transform.localPosition = new Vector3 (0, 0, 0);
 		_effectsButton.SortingOrder = 1;
 		_effectsButton.FontPath = "Fonts/MyriadPro";
-		_effectsLabel.FontSize = 30;
+		_effectsButton.FontSize = 30;
 		_effectsButton.TextOffsetY = 5;
 		_effectsButton.Size = new Vector3 (150, OFFSET);
 		_effectsButton.Load ();
