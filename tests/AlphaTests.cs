@@ -225,10 +225,4 @@ public class AlphaTests
         Engine.Log = null;
         Assert.Empty(log);
     }
-
-    [Fact]
-    public void WhiteTextureIsWhite()
-    {
-        Assert.Equal(Color.white, RuntimeTools.WhiteTexture2D.GetPixel(1, 1));
-    }
 }

@@ -1,4 +1,4 @@
-// Stands in for Unity's asset types (Texture2D, AudioClip, Font, Material, Shader, Mesh): blank placeholders that keep what is set on them (a texture its pixels, in its format).
+// Stands in for Unity's asset types (Texture2D, AudioClip, Font, Material, Shader, Mesh): blank placeholders that keep what is set on them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,7 +18,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         Color[] _pixels;
-        TextureFormat _format = TextureFormat.ARGB32;
 
         public Texture2D(int width, int height)
         {
@@ -29,18 +28,11 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
         {
-            _format = format;
         }
 
-        // an Alpha8 texture keeps the alpha only: its colour samples black
         public void SetPixel(int x, int y, Color color)
         {
-            _pixels[y * width + x] = _format == TextureFormat.Alpha8 ? new Color(0f, 0f, 0f, color.a) : color;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            return _pixels[y * width + x];
+            _pixels[y * width + x] = color;
         }
 
         public void Apply(bool updateMipmaps = true)

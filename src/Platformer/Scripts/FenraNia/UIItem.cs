@@ -87,7 +87,7 @@ namespace FenraNia {
 			}
 		}
 
-		public void SetNeedUpdateItems (bool andParent = false) {
+		public void SetNeedUpdateItems (bool andParent = true) {
 			if (andParent && _parent != null) {
 				_parent._needUpdateItems = true;
 			}
