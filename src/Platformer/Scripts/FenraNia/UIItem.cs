@@ -87,8 +87,8 @@ namespace FenraNia {
 			}
 		}
 
-		public void SetNeedUpdateItems (bool andParent = false) {
-			if (!andParent && _parent != null) {
+		public void SetNeedUpdateItems (bool andParent = true) {
+			if (andParent && _parent != null) {
 				_parent._needUpdateItems = true;
 			}
 			_needUpdateItems = true;
