@@ -99,7 +99,7 @@ public class AppDelegate : AppDelegateBase
         uxIapManager.Instance.StartSdk();
 
         uxAppodeal.Instance.StartSdk();
-        (uxAppodeal.Instance as MonoBehaviour).transform.parent = uxFoundation.Instance.transform;
+        uxAppodeal.Instance.transform.parent = uxFoundation.Instance.transform;
 
         var configurator = AppConfigurator.Instance;
         configurator.transform.parent = uxFoundation.Instance.transform;

@@ -177,7 +177,7 @@ public static class FacebookHelper
 		        {
 			        var parser = new FBResultParser(res);
 			        if (parser.Success)
-				        callback((Texture2D) res.Texture);
+				        callback(res.Texture);
 			        else
                         callback(null);
 		        }, formData);
