@@ -9,7 +9,7 @@ public class KFullwidthButton : KSimpleButton
 		base.Load();
 		OnPressed+=(sender,e)=>{
 			if(!IsManualFlip){
-				Animations.HorizontslFlip(this);
+				Animations.HorizontalFlip(this);
 			}
 		};
 	}

@@ -8,13 +8,13 @@ public class SceneTranslator
     public GameObject OldScene;
     public GameObject NewScene;
 
-    public bool OperationCompete = false;
+    public bool OperationComplete = false;
 
     public virtual void AnimateTranslation()
     {
         UnityEngine.Object.Destroy(OldScene);
         SceneLoading = null;
-        OperationCompete = true;
+        OperationComplete = true;
     }
 }
 

@@ -59,7 +59,7 @@ public class SceneTranslatorManager : MonoBehaviour
             return;
         }
 
-        if (_translator.OperationCompete)
+        if (_translator.OperationComplete)
         {
             SceneController.Instance.TouchEnabled = true;
             _translator = null;

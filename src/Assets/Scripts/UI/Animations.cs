@@ -96,7 +96,7 @@ public static class Animations
 			})));
 	}
 
-	public static void HorizontslFlip (IActionTarget target, Action action = null)
+	public static void HorizontalFlip (IActionTarget target, Action action = null)
 	{
 		HorizontalFlipOut (target, callBack: () => {
 			if (action != null) {

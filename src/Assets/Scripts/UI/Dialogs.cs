@@ -509,11 +509,11 @@ public static class Dialogs
         return dialog;
     }
 
-    static void CreateBomb(Transform parent, Vector3 posiiton, float scale, float transparent, float delay)
+    static void CreateBomb(Transform parent, Vector3 position, float scale, float transparent, float delay)
     {
         KSprite bomb = new GameObject("bomb").AddComponent<KSprite>();
         bomb.transform.parent = parent;
-        bomb.transform.localPosition = posiiton;
+        bomb.transform.localPosition = position;
         bomb.transform.localScale = new Vector3(scale, scale, scale);
         bomb.gameObject.layer = 8;
         bomb.SortingOrder = 1;

@@ -9,7 +9,7 @@ public class Message : Dialog {
 	public const int ORDER = 1;
 	protected const int OFFSET = 40;
 	protected const int BUTTON_HEIGHT = 90;
-	protected const float TRANSITION_OFFEST = 0.2f;
+	protected const float TRANSITION_OFFSET = 0.2f;
 
 	private KSprite         _icon;
 	private KText           _header;
@@ -160,7 +160,7 @@ public class Message : Dialog {
 
 			// top to bottom
 			if (_header != null) {
-				t += TRANSITION_OFFEST;
+				t += TRANSITION_OFFSET;
 				Animations.HorizontalFlipIn(_header, t);
 			}
 
@@ -170,7 +170,7 @@ public class Message : Dialog {
 			}
 
 			if (_yesButton != null) {
-				t += TRANSITION_OFFEST;
+				t += TRANSITION_OFFSET;
 				if (_noButton != null || _closeButton != null) {
 					Animations.HorizontalFlipIn(_yesButton, t);
 				} else {
@@ -178,7 +178,7 @@ public class Message : Dialog {
 				}
 			}
 			if (_noButton != null) {
-				t += TRANSITION_OFFEST;
+				t += TRANSITION_OFFSET;
 				if (_closeButton != null) {
 					Animations.HorizontalFlipIn(_noButton, t);
 				} else {
@@ -187,7 +187,7 @@ public class Message : Dialog {
 			}
 
 			if (_closeButton != null) {
-				t += TRANSITION_OFFEST;
+				t += TRANSITION_OFFSET;
 				Animations.VerticalFlipIn(_closeButton, t, base.AnimateIn);
 			}
 		});
@@ -236,17 +236,17 @@ public class Message : Dialog {
 		float t = 0.0f;
 
 		if (_closeButton != null) {
-			t += TRANSITION_OFFEST;
+			t += TRANSITION_OFFSET;
 			Animations.VerticalFlipOut(_closeButton, t);
 		}
 
 		if (_noButton != null) {
-			t += TRANSITION_OFFEST;
+			t += TRANSITION_OFFSET;
 			Animations.HorizontalFlipOut(_noButton, t);
 		}
 
 		if (_yesButton != null) {
-			t += TRANSITION_OFFEST;
+			t += TRANSITION_OFFSET;
 			Animations.HorizontalFlipOut(_yesButton, t, () => { if (CallBack != null) CallBack(); });
 		}
 
@@ -257,14 +257,14 @@ public class Message : Dialog {
 		}
 
 		if (_header != null) {
-			t += TRANSITION_OFFEST;
+			t += TRANSITION_OFFSET;
 			Animations.HorizontalFlipOut(_header, t);
 		}
 
-		t += TRANSITION_OFFEST;
+		t += TRANSITION_OFFSET;
 		Animations.VerticalFlipOut(_icon, t);
 
-		DropBlur(t + TRANSITION_OFFEST);
+		DropBlur(t + TRANSITION_OFFSET);
 		Animations.VerticalFlipOut(new ActionTransformTarget(gameObject.transform), t, true, ()=>base.AnimateOut());
 	}
 

@@ -225,7 +225,7 @@ public class SettingsDialog : Dialog {
 		
 		_effectsButton.OnPressed += delegate {
 			RealPlayer.SimpleGraphic = !RealPlayer.SimpleGraphic;
-			Animations.HorizontslFlip (_effectsButton, UpdateEffectButton);
+			Animations.HorizontalFlip (_effectsButton, UpdateEffectButton);
 		};
 		_targets.Add (_effectsButton, false);
 		

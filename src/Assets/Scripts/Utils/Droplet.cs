@@ -5,7 +5,7 @@ public class Droplet : MonoBehaviour {
     private const float DEATHTIME = 0.3f;
 
     private float _lifeTime;
-    private float _isDestroying;
+    private float _deathTime;
     private bool _isActive;
 
     public bool IsActive {
@@ -17,7 +17,7 @@ public class Droplet : MonoBehaviour {
             gameObject.SetActive(_isActive);
             if (_isActive) {
                 _lifeTime = LIFETIME;
-                _isDestroying = 0;
+                _deathTime = 0;
                 Sprite.transform.localScale = new Vector3(1, 1, 1);
                 Sprite.color = new Color(1, 1, 1, 1);
                 Material.SetInt("_BumpAmt", 30);
@@ -55,23 +55,23 @@ public class Droplet : MonoBehaviour {
 
         transform.Translate(0, - 15 * Time.deltaTime, 0);
 
-        if (_isDestroying > 0) {
-            _isDestroying -= Time.deltaTime;
-            if (_isDestroying < 0) {
-                _isDestroying = 0;
+        if (_deathTime > 0) {
+            _deathTime -= Time.deltaTime;
+            if (_deathTime < 0) {
+                _deathTime = 0;
                 IsDead = true;
             }
-            var size = Mathf.Lerp(1f, 0.5f, 1f - (_isDestroying / DEATHTIME));
+            var size = Mathf.Lerp(1f, 0.5f, 1f - (_deathTime / DEATHTIME));
             Sprite.transform.localScale = new Vector3(size, size, size);
-            Sprite.color = new Color(1, 1, 1, Mathf.Lerp(1f, 0f, 1f - (_isDestroying / DEATHTIME)));
-            Material.SetInt("_BumpAmt", (int)(Mathf.Lerp(30f, 0f, 1f - (_isDestroying / DEATHTIME))));
+            Sprite.color = new Color(1, 1, 1, Mathf.Lerp(1f, 0f, 1f - (_deathTime / DEATHTIME)));
+            Material.SetInt("_BumpAmt", (int)(Mathf.Lerp(30f, 0f, 1f - (_deathTime / DEATHTIME))));
         }
         else {
             _lifeTime -= Time.deltaTime;
 
             if (_lifeTime < 0) {
                 _lifeTime = LIFETIME;
-                _isDestroying = DEATHTIME;
+                _deathTime = DEATHTIME;
             }
         }
     }

@@ -346,9 +346,9 @@ public class QuestionControl : KText
 															case Help.TryToPayResult.Secceded:
 																Gameplay.Instance.Consul.State = KButton.KButtonState.Disabled;
 																if (positive)
-																	Animations.HorizontslFlip(_yesButton);
+																	Animations.HorizontalFlip(_yesButton);
 																else
-																	Animations.HorizontslFlip(_noButton);
+																	Animations.HorizontalFlip(_noButton);
 
 																if (answer.Cost < 0)
 																	Player.RealPlayer.TotalMoneyIncome -= answer.Cost;
