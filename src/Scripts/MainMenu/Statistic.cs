@@ -128,7 +128,7 @@ public class Statistic : UnityObject, IBackCatcher
         _topFade.dimensions = new Vector2(Help.TargetScreenSize.x, FADE_HEIGHT);
         _topFade.SetBorder(0f, 0f, 0f, 0.9f);
 
-	    GameObject bottomFade = (GameObject)Instantiate(_topFade.gameObject);
+	    GameObject bottomFade = Instantiate(_topFade.gameObject);
 	    bottomFade.transform.parent = transform;
 	    bottomFade.transform.position = new Vector3(Help.TargetScreenZero.x, 0f, -0.5f);
 

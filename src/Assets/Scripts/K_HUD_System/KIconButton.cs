@@ -43,7 +43,7 @@ public class KIconButton : KSimpleButton
 	public override void Load ()
 	{
 		base.Load ();
-		Icon = new GameObject("Icon").AddComponent<KSprite>() as KSprite;
+		Icon = new GameObject("Icon").AddComponent<KSprite>();
 		Icon.transform.parent = transform;
 		Icon.CollectionPath = CollectionPath;
 		Icon.SpritePath = IconName;

@@ -58,7 +58,7 @@ public class AllAchievements : UnityObject, IBackCatcher
 
         for (int i = 0; i < achievements.Count; i++)
         {
-            Achievement achievement = (object)achievements[i] as Achievement;
+            Achievement achievement = achievements[i] as Achievement;
 
             var uiItem = new GameObject(achievement.Name).AddComponent<AchievementView>();
 

@@ -230,7 +230,7 @@ public class PopupDialog : Dialog
 		//buttons
 		if(NoButton)
 		{
-			NoButton.transform.localPosition = new Vector3(0, -halfHeight + NoButton.Size.y * 0.5f + 35, -0.1f);
+			NoButton.transform.localPosition = new Vector3(0, -halfHeight + NoButton.Size.y * 0.5f + NO_BUTTON_OFFSET, -0.1f);
 		}
 
 		if(Mode == MessageMode.Share)
