@@ -13,17 +13,17 @@ public class ConsulUpdater : MonoBehaviour {
 	void Start () {
         _text = gameObject.GetComponentInChildren<KText>();
         _button = gameObject.GetComponent<KSpriteButton>();
-        Events.Instance.AddListener<ConsulChangedEvent>(OnTurnsChangedEvent);
+        Events.Instance.AddListener<ConsulChangedEvent>(OnConsulChangedEvent);
        
 		_text.Text = RealPlayer.Consul <= 0 ? "+" : RealPlayer.Consul.ToString();
 	}
 
     public void OnDestroy()
     {
-        Events.Instance.RemoveListener<ConsulChangedEvent>(OnTurnsChangedEvent);
+        Events.Instance.RemoveListener<ConsulChangedEvent>(OnConsulChangedEvent);
     }
 
-    private void OnTurnsChangedEvent(ConsulChangedEvent e)
+    private void OnConsulChangedEvent(ConsulChangedEvent e)
     {
         _text.Text = e.Left.ToString();
         if (e.Left <= 0)
