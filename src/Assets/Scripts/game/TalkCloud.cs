@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using Alpha;
 using TouchScript.Gestures;
 using UnityEngine;
@@ -30,8 +29,8 @@ public class TalkCloud : UnityObject
     private ActionTk2dBaseSpriteTarget _cloudTarget;
 
     public static TalkCloud Create(GameObject parent, KGUI content, Vector3 localPosition, string atlas, string sprite,
-        Color cloudColor, [Optional, DefaultParameterValue(false)] bool flip, [Optional, DefaultParameterValue(true)] bool center,
-            [Optional, DefaultParameterValue(true)] bool buildCollider, [Optional, DefaultParameterValue(true)] bool thin, tk2dBaseSprite.Anchor anchor = tk2dBaseSprite.Anchor.UpperLeft)
+        Color cloudColor, bool flip = false, bool center = true,
+            bool buildCollider = true, bool thin = true, tk2dBaseSprite.Anchor anchor = tk2dBaseSprite.Anchor.UpperLeft)
     {
         TalkCloud cloud = new GameObject("Cloud").AddComponent<TalkCloud>();
         cloud.transform.parent = parent.transform;
