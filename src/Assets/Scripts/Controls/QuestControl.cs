@@ -55,14 +55,14 @@ public class QuestControl : KGUI, IBackCatcher
 
 		_back = new GameObject ("Back").AddComponent<RectMesh> ();
 		_back.transform.parent = transform;
-		_back.transform.localPosition = new Vector3 (320 * 0.5f + OFFSET, 0, 0);
+		_back.transform.localPosition = new Vector3 (WIDTH * 0.5f + OFFSET, 0, 0);
 		_back.SortingOrder = ORDER;
 
-		_back.Build(new Vector3(320 + OFFSET * 2, Help.TargetScreenSize.y, 0), Palette.Red);
+		_back.Build(new Vector3(WIDTH + OFFSET * 2, Help.TargetScreenSize.y, 0), Palette.Red);
 
 		_collider = _back.gameObject.AddComponent<BoxCollider2D>();
 		_collider.size = Help.TargetScreenSize;
-		_collider.offset = new Vector2(320 * -0.5f - OFFSET, 0);
+		_collider.offset = new Vector2(WIDTH * -0.5f - OFFSET, 0);
 		_collider.enabled = false;
 
 		_back.gameObject.AddComponent<TapGesture>().StateChanged += (object sender, GestureStateChangeEventArgs e) => {
@@ -262,7 +262,7 @@ public class QuestControl : KGUI, IBackCatcher
 					var eff = new GameObject ("Effect").AddComponent<KSprite> ();
 					eff.CollectionPath = "Atlases/Gameplay/Gameplay";
 					eff.SpritePath = "ConsulButton";
-					eff.SortingOrder = 2;
+					eff.SortingOrder = ORDER;
 					eff.transform.position = this._rewardIcon.transform.position;
 					eff.Load ();
 					
@@ -456,7 +456,7 @@ public class QuestControl : KGUI, IBackCatcher
 
 		_collider.enabled = true;
 		StopAllActions();
-		RunAction(new ActionSequence(new ActionEaseBackIn(new ActionPositionTo(new Vector3(Help.TargetScreenMax.x - 320, Help.ScreenCenter.y, 0), 0.3f), 1.70158f),
+		RunAction(new ActionSequence(new ActionEaseBackIn(new ActionPositionTo(new Vector3(Help.TargetScreenMax.x - WIDTH, Help.ScreenCenter.y, 0), 0.3f), 1.70158f),
 		                             new ActionCallFunc(delegate(IActionTarget fu) {
 			if(Player.RealPlayer.IsQuestTutorial) {
 				Player.RealPlayer.IsQuestTutorial = false;

@@ -56,7 +56,7 @@ public class ResultControl : KGUI
             _elementsBack = new GameObject("Back").AddComponent<RectMesh>();
             _elementsBack.transform.parent = _elements.transform;
             _elementsBack.transform.localPosition = new Vector3(0, 0, 0.1f);
-            _elementsBack.Build(_elements.Size + new Vector3(10 + 4, (7  - _elements.VerticalMargin) * 2, 0), Palette.MiddleGray);
+            _elementsBack.Build(_elements.Size + new Vector3(10 + 4, (ELEMENTS_LIST_OFFSET - _elements.VerticalMargin) * 2, 0), Palette.MiddleGray);
             _elementsBack.Color = new Color(_elementsBack.Color.r, _elementsBack.Color.g, _elementsBack.Color.b, 0);
         }
         else

@@ -136,7 +136,7 @@ public class ReportControl : KGUI
         _continueButton = new GameObject("ContinueButton").AddComponent<KFullwidthButton>();
         _continueButton.transform.parent = transform;
         _continueButton.transform.localPosition = new Vector3(Help.ScreenCenter.x, 80 + Help.TargetScreenZero.y, -0.3f);
-        _continueButton.Size = new Vector3(Help.TargetScreenSize.x - CONT_BUTTON_MARGIN, BUTTON_HEIGHT - 30, 0);
+        _continueButton.Size = new Vector3(Help.TargetScreenSize.x - CONT_BUTTON_MARGIN, BUTTON_HEIGHT - CONT_BUTTON_MARGIN, 0);
         _continueButton.FontPath = "Fonts/MyriadPro";
         _continueButton.FontSize = 40;
         _continueButton.Text = LangLibrary.GetText("Game.Next");

@@ -6,7 +6,7 @@ public class ReputationTutorial : TalkCloud
     public static TalkCloud Create(GameObject parent, Vector3 localPosition)
     {
         var pannel = new GameObject("Panel").AddComponent<StackPanel>();
-        pannel.SortingOrder = 3;
+        pannel.SortingOrder = ORDER;
         pannel.Load();
 
         for (int i = 1; i < 5; ++i)
@@ -31,7 +31,7 @@ public class ReputationTutorial : TalkCloud
             {
                 var warnHint = new GameObject("WarningHint").AddComponent<StackPanel>();
                 warnHint.Offset = 15;
-                warnHint.SortingOrder = 3;
+                warnHint.SortingOrder = ORDER;
                 warnHint.AddChild(text);
 
                 var icons = new GameObject("xs").AddComponent<KText>();
@@ -58,7 +58,7 @@ public class ReputationTutorial : TalkCloud
             {
                 var goldHint = new GameObject("WarningHint").AddComponent<StackPanel>();
                 goldHint.Offset = 15;
-                goldHint.SortingOrder = 3;
+                goldHint.SortingOrder = ORDER;
                 goldHint.AddChild(text);
 
                 var icon = new GameObject("xs").AddComponent<KText>();

@@ -62,7 +62,7 @@ public class QuestionControl : KText
 		_yesButton = new GameObject("YesButton").AddComponent<KFullwidthButton>();
 		_yesButton.transform.parent = transform;
 		_yesButton.transform.localPosition = new Vector3(0, -205, 0);
-		_yesButton.Size = new Vector3(Help.TargetScreenSize.x, 190, 0);
+		_yesButton.Size = new Vector3(Help.TargetScreenSize.x, BUTTONS_HEIGHT, 0);
 		_yesButton.FontPath = "Fonts/MyriadPro";
 		_yesButton.FontSize = 40;
 		_yesButton.ScaleFactor = 0.97f;
@@ -76,7 +76,7 @@ public class QuestionControl : KText
 		_noButton.transform.parent = transform;
 		_noButton.transform.localPosition = _yesButton.transform.localPosition;
 		_noButton.transform.Translate(0, -_yesButton.Size.y, 0);
-		_noButton.Size = new Vector3(Help.TargetScreenSize.x, 190, 0);
+		_noButton.Size = new Vector3(Help.TargetScreenSize.x, BUTTONS_HEIGHT, 0);
 		_noButton.FontPath = "Fonts/MyriadPro";
 		_noButton.FontSize = 40;
 		_noButton.ScaleFactor = 0.97f;
