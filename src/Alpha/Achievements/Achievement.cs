@@ -13,7 +13,7 @@ namespace Alpha
       _name       = name;
       _oneSession = oneSession;
       _answerIds  = answers;
-      Initialize((float)Value / (float)_count);
+      Initialize((float)Value / _count);
     }
 
     #region FIELDS
@@ -65,7 +65,7 @@ namespace Alpha
       set
       {
         Player.RealPlayer.DataRoot.SetInt32("Achievement." + _name, value, true);
-        Progress = (float)value / (float)_count;
+        Progress = (float)value / _count;
       }
     }
 

@@ -112,8 +112,7 @@ public class Splash : KGUI
 
         if (!string.IsNullOrEmpty(_sfxPath))
         {
-            AudioClip clip = SoundManager.Instance.GetClip(_sfxPath);
-            SoundManager.Instance.PlaySfx(clip, true);
+            SoundManager.Instance.PlaySfx(SoundManager.Instance.GetClip(_sfxPath), true);
         }
         else
             SoundManager.Instance.PlaySfx("Audio/SFX/ui_stripes_in");

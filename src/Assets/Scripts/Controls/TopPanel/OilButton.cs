@@ -107,7 +107,7 @@ public class OilButton : KSpriteButton {
 
         base.Load();
 
-        GameObject derrick = Instantiate(Resources.Load<GameObject>("Prefabs/DerrickButton")) as GameObject;
+        GameObject derrick = Instantiate(Resources.Load<GameObject>("Prefabs/DerrickButton"));
         derrick.transform.parent = transform;
         derrick.transform.localPosition = new Vector3(0f, 0f, -0.1f);
         _animator = derrick.GetComponent<DerrickAnimator>();

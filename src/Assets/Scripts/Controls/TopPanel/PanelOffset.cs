@@ -8,7 +8,7 @@ public class PanelOffset : KGUI {
 
     public override UnityEngine.Vector3 Size {
         get {
-            return new UnityEngine.Vector3(0f, (float) Height, 0f);
+            return new UnityEngine.Vector3(0f, Height, 0f);
         }
         set {
             Height = (int) value.y;

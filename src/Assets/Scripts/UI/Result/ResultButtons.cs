@@ -149,8 +149,7 @@ public class ResultButtons : KGUI, IBackCatcher
     {
         get
         {
-            Vector3 size = new Vector3(_menuButton.Size.x + _againButton.Size.x + X_SOCIAL_MARGIN, _menuButton.Size.y + _shareButton.Size.y + Y_SOCIAL_MARGIN, 0);
-            return size;
+            return new Vector3(_menuButton.Size.x + _againButton.Size.x + X_SOCIAL_MARGIN, _menuButton.Size.y + _shareButton.Size.y + Y_SOCIAL_MARGIN, 0);
         }
     }
 

@@ -90,9 +90,8 @@ public class ResultControl : KGUI
         float positionY = _panel.transform.position.y + (_buttons.Size.y + _share.Size.y + _panel.Offset - _result.Size.y + 
                                                          (_elements != null ? _elements.VerticalMargin - _elementsBack.Size.y - _elements.VerticalMargin - _panel.Offset * 2 : 0)) * 0.5f;
 
-        Rect screenshotRect = new Rect(width, positionY, Help.ScreenSize.x - (width * 2), 
+        _buttons.ScreenshotRect = new Rect(width, positionY, Help.ScreenSize.x - (width * 2), 
                                        _result.Size.y + (_elements != null ? _elementsBack.Size.y + _elements.VerticalMargin + _panel.Offset * 2 : 0));
-        _buttons.ScreenshotRect = screenshotRect;
 
         base.Load();
         AnimateIn();

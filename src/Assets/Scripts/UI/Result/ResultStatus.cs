@@ -26,9 +26,8 @@ public class ResultStatus : KGUI
         get
         {
             Vector3 tSize = _totalTurns.Size, mSize = _totalMoney.Size;
-            Vector3 hSize = new Vector3(STATUS_ICON_SIZE + Mathf.Max(tSize.x + _turnsIcon.Size.x, mSize.x + _moneyIcon.Size.x) + STATUS_PANEL_OFFSET / 2,
+            return new Vector3(STATUS_ICON_SIZE + Mathf.Max(tSize.x + _turnsIcon.Size.x, mSize.x + _moneyIcon.Size.x) + STATUS_PANEL_OFFSET / 2,
                                         STATUS_ICON_SIZE + _status.Size.y + PANEL_INNER_OFFSET + BottomOffset, 0);
-            return hSize;
         }
     }
 
