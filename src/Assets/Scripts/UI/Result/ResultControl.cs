@@ -56,7 +56,7 @@ public class ResultControl : KGUI
             _elementsBack = new GameObject("Back").AddComponent<RectMesh>();
             _elementsBack.transform.parent = _elements.transform;
             _elementsBack.transform.localPosition = new Vector3(0, 0, 0.1f);
-            _elementsBack.Build(_elements.Size + new Vector3(10 + 4, (7  - _elements.VerticalMargin) * 2, 0), Palette.MiddleGray);
+            _elementsBack.Build(_elements.Size + new Vector3(10 + 4, (ELEMENTS_LIST_OFFSET - _elements.VerticalMargin) * 2, 0), Palette.MiddleGray);
             _elementsBack.Color = new Color(_elementsBack.Color.r, _elementsBack.Color.g, _elementsBack.Color.b, 0);
         }
         else
@@ -90,9 +90,8 @@ public class ResultControl : KGUI
         float positionY = _panel.transform.position.y + (_buttons.Size.y + _share.Size.y + _panel.Offset - _result.Size.y + 
                                                          (_elements != null ? _elements.VerticalMargin - _elementsBack.Size.y - _elements.VerticalMargin - _panel.Offset * 2 : 0)) * 0.5f;
 
-        Rect screenshotRect = new Rect(width, positionY, Help.ScreenSize.x - (width * 2), 
+        _buttons.ScreenshotRect = new Rect(width, positionY, Help.ScreenSize.x - (width * 2), 
                                        _result.Size.y + (_elements != null ? _elementsBack.Size.y + _elements.VerticalMargin + _panel.Offset * 2 : 0));
-        _buttons.ScreenshotRect = screenshotRect;
 
         base.Load();
         AnimateIn();
